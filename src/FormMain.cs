@@ -614,7 +614,7 @@ namespace FenroZa.com.Zebra5
 			}
 			// With Pooling=False, Close really ends the server session instead of returning it to
 			// a pool.
-			GlobalCon = new NpgsqlConnection("Server=" + dbHost + ";Port=5432;User Id=zebra5;Database=zebra5;Encoding=UNICODE;Password=DB_PASSWORD_PLACEHOLDER;Pooling=False;");
+			GlobalCon = new NpgsqlConnection("Server=" + dbHost + ";Port=5432;User Id=zebra5;Database=zebra5;Encoding=UTF8;Password=zebra01234;Pooling=False;");
 			try
 			{
 				GlobalCon.Open();
@@ -878,7 +878,7 @@ namespace FenroZa.com.Zebra5
 		{
 			// A pgpass line has the form host:port:database:user:password. pg_dump is started with
 			// -h and -U but no password, so it must find the password here.
-			string pValue = hash_ini["DatabaseAddress"].ToString() + ":5432:zebra5:zebra5:DB_PASSWORD_PLACEHOLDER";
+			string pValue = hash_ini["DatabaseAddress"].ToString() + ":5432:zebra5:zebra5:zebra01234";
 			string filename = System.Windows.Forms.Application.UserAppDataPath;
 			// UserAppDataPath is cut at "FenroZa" to get the per-user application data root.
 			// postgresql\pgpass.conf under that root is where libpq looks for the file on Windows.

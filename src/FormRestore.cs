@@ -304,7 +304,7 @@ namespace FenroZa.com.Zebra5
                 con.Close();
             }
 
-            NpgsqlConnection new_con = new NpgsqlConnection("Server=" + hash_ini["DatabaseAddress"].ToString() + ";Port=5432;User Id=zebra5;Database=zebra5;Encoding=UNICODE;Password=<db-password>;Pooling=False");
+            NpgsqlConnection new_con = new NpgsqlConnection("Server=" + hash_ini["DatabaseAddress"].ToString() + ";Port=5432;User Id=zebra5;Database=zebra5;Encoding=UTF8;Password=zebra01234;Pooling=False");
             try
             {
                 new_con.Open();
@@ -390,7 +390,7 @@ namespace FenroZa.com.Zebra5
             {
                 formMain.Start();
                 formMain.StandardInput.WriteLine(o);
-                formMain.StandardInput.WriteLine("<db-password>");
+                formMain.StandardInput.WriteLine("zebra01234");
                 formMain.StandardInput.Close();
                 formMain.WaitForExit();
                 MessageBox.Show("リストアしました");

@@ -293,6 +293,7 @@ namespace FenroZa.com.Zebra5
 					}
 					pw = dr["pw"].ToString();
 				}
+				dr.Close();
 				string new_pw = ClassUtils.MakePassword(this.FHdd_id, riyou.ToString());
 				if(new_pw == pw)
 				{
@@ -307,6 +308,7 @@ namespace FenroZa.com.Zebra5
 			}
 			else
 			{
+				dr.Close();
 				// 利用者がいない
 				com = new NpgsqlCommand("select min(create_date) from user_main", FormMain.GlobalCon);
 				DateTime mindate = Convert.ToDateTime(com.ExecuteScalar());

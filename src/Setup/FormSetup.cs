@@ -591,7 +591,9 @@ namespace FenroZa.com.Zebra5.Setup
                 return;
             }
 
-            ht.Add("pg_dump_path", ClassUtils.SearchDirectorySub(textBoxPg_dump_path.Text, "pg_dump.exe"));
+            // 既定の "C:\Program Files" がないマシンでは、pg_dump はバックアップのときに探す
+            if (Directory.Exists(textBoxPg_dump_path.Text))
+                ht.Add("pg_dump_path", ClassUtils.SearchDirectorySub(textBoxPg_dump_path.Text, "pg_dump.exe"));
             ClassUtils.SetIniFile(ht);
 
             string db_addr = "Pooling=False;Port=5432;";
@@ -639,7 +641,7 @@ namespace FenroZa.com.Zebra5.Setup
             }
 
             // zebra5ユーザで新たに接続します
-            db_addr = "Pooling=False;Port=5432;Server=" + textBoxDBAddr.Text +";User Id=zebra5;Password=zebra01234;Encoding=UNICODE;";
+            db_addr = "Pooling=False;Port=5432;Server=" + textBoxDBAddr.Text +";User Id=zebra5;Password=zebra01234;Encoding=UTF8;";
             try
             {
                 // データベースのzebra用ユーザによる再接続を行います
@@ -747,9 +749,10 @@ namespace FenroZa.com.Zebra5.Setup
             // 登録対象テーブルのメインキーを取り出す
             // 最初にキー属性をカンマ区切りで全て取り出す
             string sql = "select table_no, name_e from info_table";
-            NpgsqlCommand tableSel = new NpgsqlCommand(sql, con);
-            NpgsqlDataReader drTable = tableSel.ExecuteReader();
-            while (drTable.Read())
+            // 表の一覧を先に読み切ってから、表ごとにコマンドを実行する
+            DataTable tables = new DataTable();
+            new NpgsqlDataAdapter(sql, con).Fill(tables);
+            foreach (DataRow drTable in tables.Rows)
             {
                 insert_sql = "create table " + drTable["name_e"] + " ( ";
                 key_fields = "";
@@ -767,6 +770,7 @@ namespace FenroZa.com.Zebra5.Setup
                         key_fields += "," + drField["name_e"];
                     }
                 }
+                drField.Close();
                 // キー属性を付与します
                 if (key_fields != "")
                 {

@@ -128,7 +128,7 @@ namespace FenroZa.com.Zebra5.UserControls
 		private void MyInitialize()
 		{
 			contextMenu1 = new ContextMenu();
-			contextMenu1.Popup += new EventHandler(contextMenu1_Popup);
+			contextMenu1.Popup += new System.EventHandler(contextMenu1_Popup);
 			this.MouseDown+=new MouseEventHandler(this.zPictureBox_FMouseDown);
 			this.MouseMove+=new MouseEventHandler(this.zPictureBox_MouseMove);
 			this.MouseUp+=new MouseEventHandler(this.zPictureBox_MouseUp);

@@ -259,6 +259,7 @@ namespace FenroZa.com.Zebra5.Utils
 				// Hashtable.Add throws if two fields of the table share a name_e.
 				val.Add(dr["name_e"].ToString(),dr["data_type"].ToString());
 			}
+			dr.Close();
 
 			return val;
 		}
@@ -285,7 +286,8 @@ namespace FenroZa.com.Zebra5.Utils
 			cmd.Parameters["table_no"].Value = table_no;
 			cmd.Parameters["name_e"].Value = field_name;
 
-			NpgsqlDataReader dr = cmd.ExecuteReader();
+			using (NpgsqlDataReader dr = cmd.ExecuteReader())
+			{
 			// Unlike the ExecuteScalar lookups, a missing field returns an empty string here
 			// instead of throwing.
 			if(dr.HasRows)
@@ -296,6 +298,7 @@ namespace FenroZa.com.Zebra5.Utils
 			else
 			{
 				return "";
+			}
 			}
 		}
 		public static string GetFieldNameJ2(int table_no,int field_no)
@@ -340,6 +343,7 @@ namespace FenroZa.com.Zebra5.Utils
 				efielde = dr["name_e"].ToString();
 				int field_no = Convert.ToInt32(dr["field_no"]);
 			}
+			dr.Close();
 
 			return efielde;
 		}
@@ -360,9 +364,10 @@ namespace FenroZa.com.Zebra5.Utils
 		{
 			NpgsqlCommand cmd = new NpgsqlCommand("begin",FormMain.GlobalCon);
 			string sql = "select name_e from info_table";
-			cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
-			NpgsqlDataReader dr = cmd.ExecuteReader();
-			while(dr.Read())
+			// 表の一覧を先に読み切ってから削除する
+			DataTable tables = new DataTable();
+			new NpgsqlDataAdapter(sql,FormMain.GlobalCon).Fill(tables);
+			foreach(DataRow dr in tables.Rows)
 			{
 				try
 				{
@@ -385,7 +390,8 @@ namespace FenroZa.com.Zebra5.Utils
 			NpgsqlCommand cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
 			cmd.Parameters.Add(new NpgsqlParameter("table_no",DbType.Int32));
 			cmd.Parameters["table_no"].Value = table_no;
-			NpgsqlDataReader dr = cmd.ExecuteReader();
+			using (NpgsqlDataReader dr = cmd.ExecuteReader())
+			{
 
 			// A table with no info_table row counts as in use.
 			while(dr.Read())
@@ -400,6 +406,7 @@ namespace FenroZa.com.Zebra5.Utils
 				{
 					return false;
 				}
+			}
 			}
 			return true;
 		}
@@ -520,6 +527,7 @@ namespace FenroZa.com.Zebra5.Utils
                 val.Width = ClassUtils.Int32Val(dr["width"]);
 				val.Height = ClassUtils.Int32Val(dr["height"]);
 			}
+			dr.Close();
 			return val;
 		}
 		public static object GetFieldData(int table_no,int field_no,string kojin_cd)
@@ -629,6 +637,7 @@ namespace FenroZa.com.Zebra5.Utils
 				}
 				val.Add(tmp_str);
 			}
+			dr.Close();
 			return val;
 		}
 
@@ -663,13 +672,13 @@ namespace FenroZa.com.Zebra5.Utils
 			// PostgreSQL allows large object access only inside a transaction. The finally block
 			// ends it whether or not reading succeeded.
 			NpgsqlTransaction trans = FormMain.GlobalCon.BeginTransaction();
-			LargeObjectManager lbm = new LargeObjectManager(FormMain.GlobalCon);
+			NpgsqlLargeObjectManager lbm = new NpgsqlLargeObjectManager(FormMain.GlobalCon);
 			try
 			{
-				LargeObject lo = lbm.Open(oid, LargeObjectManager.READWRITE);
-				byte[] img2 = new byte[0];
+				NpgsqlLargeObjectStream lo = lbm.OpenRead((uint)oid);
+				byte[] img2 = new byte[lo.Length];
 				// Reads the whole object in one call.
-				img2 = lo.Read(lo.Size());
+				lo.Read(img2, 0, img2.Length);
 				MemoryStream ms = new MemoryStream(img2);
 				// Data that Image cannot decode lands in the catch and returns null.
 				img = Image.FromStream(ms);
@@ -689,7 +698,7 @@ namespace FenroZa.com.Zebra5.Utils
 		/// <returns></returns>
 		public static bool ExistsOid(int oid)
 		{
-			string sql = "select count(*) from pg_catalog.pg_largeobject where loid = :loid";
+			string sql = "select count(*) from pg_catalog.pg_largeobject_metadata where oid = :loid";
 			NpgsqlCommand cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
 			cmd.Parameters.Add(new NpgsqlParameter("loid",DbType.Int32));
 			cmd.Parameters["loid"].Value = oid;

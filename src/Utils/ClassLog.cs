@@ -86,6 +86,7 @@ namespace FenroZa.com.Zebra5.Utils
 					sb.Append(dr["koui"].ToString());
 					sw.WriteLine(sb);
 				}
+				dr.Close();
 			}
 		}
 	}

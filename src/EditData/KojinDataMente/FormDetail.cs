@@ -200,7 +200,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         {
                             zch.Parent_haizoku_no = -1;
                         }
-                        zch.SelectedIndexChanged += new EventHandler(zch_SelectedIndexChanged);
+                        zch.SelectedIndexChanged += new System.EventHandler(zch_SelectedIndexChanged);
                         this.Controls.Add(zch);
                         haizoku_no++;
                     }
@@ -238,7 +238,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         ztb.TabIndex = numbers;
 
 
-                        ztb.Validated += new EventHandler(ztb_Validated);
+                        ztb.Validated += new System.EventHandler(ztb_Validated);
                         if (((Object)dr["data_type"]).ToString() == "date")
                         {
                             ztb.DBType = DbType.DateTime;

@@ -1357,7 +1357,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 							continue;
 						}
 
-						lvi.SubItems.Add(ClassUtils.AutoFormat(nDr[i].ToString(), nDr.GetFieldNpgsqlDbType(i)));
+						lvi.SubItems.Add(ClassUtils.AutoFormat(nDr[i].ToString(), nDr.GetDataTypeName(i) == "date" ? NpgsqlDbType.Date : nDr.GetDataTypeName(i) == "integer" ? NpgsqlDbType.Integer : nDr.GetDataTypeName(i) == "money" ? NpgsqlDbType.Money : NpgsqlDbType.Text));
 					}
 
 					myListView.Items.Add(lvi);
@@ -1526,7 +1526,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 		/// </summary>
 		private void FormKojinDataMente_Load(object sender, System.EventArgs e)
 		{
-			this.tabControl1.SelectedIndexChanged += new EventHandler(tabControl1_SelectedIndexChanged);
+			this.tabControl1.SelectedIndexChanged += new System.EventHandler(tabControl1_SelectedIndexChanged);
 
 			SetHyoumei();
 
@@ -1894,9 +1894,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				{
 					// PostgreSQL large object calls have to run inside a transaction.
 					NpgsqlTransaction tn = FormMain.GlobalCon.BeginTransaction();
-					LargeObjectManager lm = new LargeObjectManager(FormMain.GlobalCon);
+					NpgsqlLargeObjectManager lm = new NpgsqlLargeObjectManager(FormMain.GlobalCon);
 
-					lm.Delete(oid_old);
+					lm.Unlink((uint)oid_old);
 
 					tn.Commit();
 				}
@@ -1909,15 +1909,15 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			if (!CBFaceDelete.Checked)
 			{
 				NpgsqlTransaction tn = FormMain.GlobalCon.BeginTransaction();
-				LargeObjectManager lm = new LargeObjectManager(FormMain.GlobalCon);
+				NpgsqlLargeObjectManager lm = new NpgsqlLargeObjectManager(FormMain.GlobalCon);
 
-				newoid = lm.Create(LargeObjectManager.READWRITE);
-				LargeObject obj = lm.Open(newoid, LargeObjectManager.READWRITE);
+				newoid = (int)lm.Create();
+				NpgsqlLargeObjectStream obj = lm.OpenReadWrite((uint)newoid);
 
 				FileStream bmpFile = File.OpenRead(this.textBoxFace.Text);
 				byte[] buf = new Byte[bmpFile.Length];
 				bmpFile.Read(buf, 0, (int)bmpFile.Length);
-				obj.Write(buf);
+				obj.Write(buf, 0, buf.Length);
 
 				obj.Close();
 				tn.Commit();

@@ -263,7 +263,7 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 						start_y = OriginFooter.Y;
 					}
 					//テキストを描く
-					if (r.DataType == zDataRow.zPrintDataType.Text)
+					if (r.DataType == zDataRow.zPrintDataType.Data)
 					{
 						//テキスト領域のサイズ
 						RectangleF DrawRectW = new RectangleF();
