@@ -66,7 +66,7 @@ namespace FenroZa.com.Zebra5.UserControls
             NpgsqlCommand cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("parent_haizoku_no",DbType.Int32));
             cmd.Parameters["parent_haizoku_no"].Value = parent_haizoku_no;
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
             
             // データがある限りぐりぐりまわっせばいいのは
             while (dr.Read())
@@ -117,7 +117,7 @@ namespace FenroZa.com.Zebra5.UserControls
                     cmd.Parameters.Add(new NpgsqlParameter("field_no",DbType.Int32));
                     cmd.Parameters["table_no"].Value = this.FTable_no;
                     cmd.Parameters["field_no"].Value = this.FField_no;
-                    NpgsqlDataReader dr = cmd.ExecuteReader();
+                    DataTableReader dr = ClassKojinData.ReadAll(cmd);
                 
                     // データがある限りぐりぐりまわっせばいいのは
                     while (dr.Read())

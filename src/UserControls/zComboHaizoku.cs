@@ -85,7 +85,7 @@ namespace FenroZa.com.Zebra5.UserControls
             NpgsqlCommand cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
 			cmd.Parameters.Add(new NpgsqlParameter("parent_haizoku_no",DbType.Int32));
 			cmd.Parameters["parent_haizoku_no"].Value = this.FParent_haizoku_no;
-			NpgsqlDataReader dr = cmd.ExecuteReader();
+			DataTableReader dr = Utils.ClassKojinData.ReadAll(cmd);
             
 			// データがある限りぐりぐりまわっせばいいのは
 			while (dr.Read())

@@ -20,6 +20,16 @@ namespace FenroZa.com.Zebra5.Utils
 		}
 
         /// <summary>
+        /// 結果をすべて読み込んでから返す（読みながら別のコマンドを実行できるように）
+        /// </summary>
+        public static DataTableReader ReadAll(NpgsqlCommand cmd)
+        {
+            DataTable table = new DataTable();
+            new NpgsqlDataAdapter(cmd).Fill(table);
+            return table.CreateDataReader();
+        }
+
+        /// <summary>
         /// [2012/12/25] kfree1フィールドが存在するかどうか
         /// </summary>
         /// <returns></returns>

@@ -140,7 +140,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
             NpgsqlCommand cmd = new NpgsqlCommand(strsql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("table_no", DbType.Int32));
             cmd.Parameters["table_no"].Value = FTable_no;
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
             int maxpage = 15;
             int MaxY = 0;
             int X = 0;
@@ -294,7 +294,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
             cmd.Parameters.Add(new NpgsqlParameter("eda", DbType.Int32));
             cmd.Parameters["kojin_cd"].Value = FKojin_cd;
             cmd.Parameters["eda"].Value = FEda;
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
             while (dr.Read())
             {
                 for (int i = 0; i < dr.FieldCount; i++)
@@ -357,7 +357,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
             NpgsqlCommand cmd = new NpgsqlCommand(strsql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("table_no", DbType.Int32));
             cmd.Parameters["table_no"].Value = FTable_no;
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
 
             while (dr.Read())
             {
@@ -381,7 +381,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                 NpgsqlCommand cmd = new NpgsqlCommand(strsql, FormMain.GlobalCon);
                 cmd.Parameters.Add(new NpgsqlParameter("kojin_cd", DbType.String));
                 cmd.Parameters["kojin_cd"].Value = FKojin_cd;
-                NpgsqlDataReader dr = cmd.ExecuteReader();
+                DataTableReader dr = ClassKojinData.ReadAll(cmd);
                 // The result of Read is ignored. If no kmaster row exists, reading the columns
                 // throws.
                 dr.Read();
@@ -453,7 +453,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 
             NpgsqlCommand cmd = new NpgsqlCommand(strsql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("kojin_cd", DbType.String));
-            cmd.Parameters.Add(new NpgsqlParameter("eda", DbType.String));
+            cmd.Parameters.Add(new NpgsqlParameter("eda", DbType.Int32));
             cmd.Parameters["kojin_cd"].Value = FKojin_cd;
             cmd.Parameters["eda"].Value = neweda;
             // Every generated control adds one parameter named by its Tag, and those names match
@@ -490,7 +490,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                     cmd.Parameters[(this.Controls[i] as zComboHaizoku).Tag.ToString()].Value = haizoku_no1;
                 }
             }
-            
+            // 空の項目は NULL で登録する
+            foreach (NpgsqlParameter p in cmd.Parameters)
+                if (p.Value == null) p.Value = DBNull.Value;
             cmd.ExecuteNonQuery();
             // The audit log entry is written only after the statement has run. If ExecuteNonQuery
             // throws, nothing is logged and the form stays open.
@@ -537,10 +539,10 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                 NpgsqlCommand cmd = new NpgsqlCommand(strsql, FormMain.GlobalCon);
                 cmd.Parameters.Add(new NpgsqlParameter("birthday", DbType.DateTime));
                 cmd.Parameters.Add(new NpgsqlParameter("user_id", DbType.String));
-                cmd.Parameters["birthday"].Value = (sender as zTextBox).Value;
+                cmd.Parameters["birthday"].Value = (sender as zTextBox).Value ?? DBNull.Value;
                 cmd.Parameters["user_id"].Value = FormMain.User_id;
 
-                NpgsqlDataReader dr = cmd.ExecuteReader();
+                DataTableReader dr = ClassKojinData.ReadAll(cmd);
                 while (dr.Read())
                 {
                     for (int i = 0; i < this.Controls.Count; i++)
@@ -549,11 +551,11 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         {
                             if ((this.Controls[i] as zTextBox).Tag.ToString() == "ageyy")
                             {
-                                (this.Controls[i] as zTextBox).Value = dr["year"];
+                                (this.Controls[i] as zTextBox).Value = ClassUtils.Int32Val(dr["year"]);
                             }
                             else if ((this.Controls[i] as zTextBox).Tag.ToString() == "agemm")
                             {
-                                (this.Controls[i] as zTextBox).Value = dr["month"];
+                                (this.Controls[i] as zTextBox).Value = ClassUtils.Int32Val(dr["month"]);
                             }
                         }
                     }

@@ -1104,7 +1104,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				nCom.Parameters.Add(new NpgsqlParameter("user_id", System.Data.DbType.String));
 				nCom.Parameters["user_id"].Value = FormMain.User_id;
 			}
-			NpgsqlDataReader myReader = nCom.ExecuteReader();
+			System.Data.DataTableReader myReader = ClassKojinData.ReadAll(nCom);
 			while (myReader.Read())
 			{
 				Hashtable ht = new Hashtable();
@@ -1152,7 +1152,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				NpgsqlCommand nCom_sf = new NpgsqlCommand(sql_sel_field, FormMain.GlobalCon);
 				nCom_sf.Parameters.Add(new NpgsqlParameter("table_no", System.Data.DbType.Int32));
 				nCom_sf.Parameters["table_no"].Value = table_no;
-				NpgsqlDataReader nDr_sf = nCom_sf.ExecuteReader();
+				System.Data.DataTableReader nDr_sf = ClassKojinData.ReadAll(nCom_sf);
 				string myList = "";
 				System.Collections.ArrayList myJoins = new System.Collections.ArrayList();
 
@@ -1289,7 +1289,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			NpgsqlCommand nCom = new NpgsqlCommand(sql_select_kojin, FormMain.GlobalCon);
 			nCom.Parameters.Add(new NpgsqlParameter("kojin_cd", System.Data.DbType.String));
 			nCom.Parameters["kojin_cd"].Value = myKojinCd;
-			NpgsqlDataReader nDr = nCom.ExecuteReader();
+			System.Data.DataTableReader nDr = ClassKojinData.ReadAll(nCom);
 
 			// Detail tabs share one ListView, which is moved onto whichever tab is selected. It is
 			// given one header per column except kojin_cd.
@@ -1357,7 +1357,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 							continue;
 						}
 
-						lvi.SubItems.Add(ClassUtils.AutoFormat(nDr[i].ToString(), nDr.GetDataTypeName(i) == "date" ? NpgsqlDbType.Date : nDr.GetDataTypeName(i) == "integer" ? NpgsqlDbType.Integer : nDr.GetDataTypeName(i) == "money" ? NpgsqlDbType.Money : NpgsqlDbType.Text));
+						lvi.SubItems.Add(ClassUtils.AutoFormat(nDr[i].ToString(), nDr.GetFieldType(i) == typeof(DateTime) ? NpgsqlDbType.Date : nDr.GetFieldType(i) == typeof(int) ? NpgsqlDbType.Integer : NpgsqlDbType.Text));
 					}
 
 					myListView.Items.Add(lvi);
@@ -1443,7 +1443,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 
 			string sql_get_name_j = "select name_j, name_e from info_field where table_no = 1";
 			NpgsqlCommand nCom = new NpgsqlCommand(sql_get_name_j, FormMain.GlobalCon);
-			NpgsqlDataReader nDr = nCom.ExecuteReader();
+			System.Data.DataTableReader nDr = ClassKojinData.ReadAll(nCom);
 			while (nDr.Read())
 			{
 				for (int i = 0; i < this.TPKMaster.Controls.Count; i++)
@@ -1460,7 +1460,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			// 顔写真
 			sql_get_name_j = "select name_e, width, height from info_field where data_type = 'oid'";
 			nCom = new NpgsqlCommand(sql_get_name_j, FormMain.GlobalCon);
-			nDr = nCom.ExecuteReader();
+			nDr = ClassKojinData.ReadAll(nCom);
 			while (nDr.Read())
 			{
 
@@ -1476,7 +1476,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 		{
 			string sql_get_info_table = "select table_no, name_j, name_e from info_table";
 			NpgsqlCommand nCom = new NpgsqlCommand(sql_get_info_table, FormMain.GlobalCon);
-			NpgsqlDataReader nDr = nCom.ExecuteReader();
+			System.Data.DataTableReader nDr = ClassKojinData.ReadAll(nCom);
 			while (nDr.Read())
 			{
 				foreach (TabPage tp in tabs)
@@ -1863,6 +1863,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				nCom_add.Parameters["quitreason"].Value = this.ZTBQuitReason.Value;
 				nCom_add.Parameters["syain_kubun"].Value = this.ZCB_syain_kubun.Selected_item_no;
 				nCom_add.Parameters["join_kubun"].Value = this.ZCB_join_kubun.Selected_item_no;
+				// 空の項目は NULL で登録する
+				foreach (NpgsqlParameter p in nCom_add.Parameters)
+					if (p.Value == null) p.Value = DBNull.Value;
 
 				nCom_add.ExecuteNonQuery();
 			}
@@ -1989,14 +1992,14 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			nCom_get_age.Parameters.Add(new NpgsqlParameter("birthday", System.Data.DbType.Date));
 			nCom_get_age.Parameters.Add(new NpgsqlParameter("user_id", System.Data.DbType.String));
 
-			nCom_get_age.Parameters["birthday"].Value = ZTBBirthday.Value;
+			nCom_get_age.Parameters["birthday"].Value = ZTBBirthday.Value ?? DBNull.Value;
 			nCom_get_age.Parameters["user_id"].Value  = FormMain.User_id;
 
-			NpgsqlDataReader nDr_get_age = nCom_get_age.ExecuteReader();
+			System.Data.DataTableReader nDr_get_age = ClassKojinData.ReadAll(nCom_get_age);
 			while (nDr_get_age.Read())
 			{
-				ZTBAgeYY.Value = nDr_get_age["year"];
-				ZTBAgeMM.Value = nDr_get_age["month"];
+				ZTBAgeYY.Value = ClassUtils.Int32Val(nDr_get_age["year"]);
+				ZTBAgeMM.Value = ClassUtils.Int32Val(nDr_get_age["month"]);
 			}
 		}
 
@@ -2019,14 +2022,14 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			nCom_get_keizoku.Parameters.Add(new NpgsqlParameter("joindate", System.Data.DbType.Date));
 			nCom_get_keizoku.Parameters.Add(new NpgsqlParameter("user_id", System.Data.DbType.String));
 
-			nCom_get_keizoku.Parameters["joindate"].Value = ZTBJoinDate.Value;
+			nCom_get_keizoku.Parameters["joindate"].Value = ZTBJoinDate.Value ?? DBNull.Value;
 			nCom_get_keizoku.Parameters["user_id"].Value = FormMain.User_id;
 
-			NpgsqlDataReader nDr_get_keizoku = nCom_get_keizoku.ExecuteReader();
+			System.Data.DataTableReader nDr_get_keizoku = ClassKojinData.ReadAll(nCom_get_keizoku);
 			while (nDr_get_keizoku.Read())
 			{
-				ZTBKeizokuYY.Value = nDr_get_keizoku["year"];
-				ZTBKeizokuMM.Value = nDr_get_keizoku["month"];
+				ZTBKeizokuYY.Value = ClassUtils.Int32Val(nDr_get_keizoku["year"]);
+				ZTBKeizokuMM.Value = ClassUtils.Int32Val(nDr_get_keizoku["month"]);
 			}
 		}
 

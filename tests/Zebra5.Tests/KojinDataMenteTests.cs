@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using FenroZa.com.Zebra5.EditData.KojinDataMente;
+using FenroZa.com.Zebra5.UserControls;
+using FenroZa.com.Zebra5.Utils;
+using Xunit;
+
+namespace Zebra5.Tests
+{
+	public class KojinDataMenteTests
+	{
+		public KojinDataMenteTests() { Db.Ensure(); }
+
+		/// <summary>Opens 個人データメンテナンス as the main menu does.</summary>
+		public static FormKojinDataMente Open()
+		{
+			FormKojinDataMente f = new FormKojinDataMente();
+			Ui.CloseModals(() => f.Show());
+			return f;
+		}
+
+		/// <summary>追加 on the master tab: the new code in FormNewKaiinCd, then the fields, then OK.</summary>
+		public static void AddPerson(FormKojinDataMente f, string code, string sei, string mei, bool male, string birthday, string photo = null)
+		{
+			Ui.CloseModals(() => Ui.Click(f, "buttonAdd_Click"), dlg =>
+			{
+				if (!(dlg is FormNewKaiinCd)) return false;
+				Ui.Get<TextBox>(dlg, "textBoxKojinCd").Text = code;
+				Ui.Click(dlg, "buttonOK_Click");
+				dlg.Close();
+				return true;
+			});
+			Ui.Get<zTextBox>(f, "ZTBSei").Value = sei;
+			Ui.Get<zTextBox>(f, "ZTBMei").Value = mei;
+			Ui.Get<RadioButton>(f, male ? "RBMale" : "RBFemale").Checked = true;
+			Ui.Get<zTextBox>(f, "ZTBBirthday").Text = birthday;
+			Ui.Click(f, "ZTBBirthday_Validated");
+			Ui.Get<zTextBox>(f, "ZTBJoinDate").Text = "2010-04-01";
+			Ui.Click(f, "ZTBJoinDate_Validated");
+			Ui.Get<zComboBox>(f, "ZCB_syain_kubun").Selected_item_no = 1;
+			if (photo != null) Ui.Get<TextBox>(f, "textBoxFace").Text = photo;
+			Ui.CloseModals(() => Ui.Click(f, "buttonKMasterOK_Click"));
+		}
+
+		static string Code() { return "T" + Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+		[Fact]
+		public void AddPersonWithPhotoAndReadItBack()
+		{
+			string photo = Path.GetTempFileName() + ".png";
+			using (Bitmap bmp = new Bitmap(30, 40)) bmp.Save(photo, System.Drawing.Imaging.ImageFormat.Png);
+			string code = Code();
+			using (FormKojinDataMente f = Open())
+			{
+				AddPerson(f, code, "山田", "太郎", true, "1990-01-15", photo);
+				Assert.Equal(code, Ui.Get<TextBox>(f, "textBoxKojinCd").Text);
+				Assert.Equal("山田　太郎", Ui.Get<TextBox>(f, "textBoxShimei").Text);
+				Assert.NotNull(Ui.Get<PictureBox>(f, "pictureBoxFace").Image);
+			}
+			Assert.Equal(1, Db.Scalar("select sex from kmaster where kojin_cd = :p0", code));
+			Assert.Equal(1, Db.Scalar("select syain_kubun from kmaster where kojin_cd = :p0", code));
+			int age = (int)Db.Scalar("select extract(year from age(kijyunbi, date '1990-01-15'))::int from kijyunbi where user_id = ''");
+			Assert.Equal(age, Db.Scalar("select ageyy from kmaster where kojin_cd = :p0", code));
+			Image img = ClassKojinData.GetImageData(1, 18, code);
+			Assert.Equal(new Size(30, 40), img.Size);
+		}
+
+		[Fact]
+		public void AddPersonWithEmptyOptionalFieldsStoresNulls()
+		{
+			string code = Code();
+			using (FormKojinDataMente f = Open())
+				AddPerson(f, code, "空欄", "", false, "");
+			Assert.Equal(2, Db.Scalar("select sex from kmaster where kojin_cd = :p0", code));
+			Assert.Equal(DBNull.Value, Db.Scalar("select mei from kmaster where kojin_cd = :p0", code));
+			Assert.Equal(DBNull.Value, Db.Scalar("select birthday from kmaster where kojin_cd = :p0", code));
+		}
+
+		[Fact]
+		public void NewCodeIsRefusedWhenEmptyOrTaken()
+		{
+			string code = Code();
+			Db.Exec("insert into kmaster (kojin_cd, sei) values (:p0, '既存')", code);
+			foreach (string c in new[] { "", code })
+			{
+				using (FormNewKaiinCd dlg = new FormNewKaiinCd())
+				{
+					Ui.Messages.Clear();
+					Ui.Get<TextBox>(dlg, "textBoxKojinCd").Text = c;
+					Ui.CloseModals(() => Ui.Click(dlg, "buttonOK_Click"));
+					Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
+					Assert.Single(Ui.Messages);
+				}
+			}
+		}
+
+		[Fact]
+		public void ChangeMasterField()
+		{
+			string code = Code();
+			using (FormKojinDataMente f = Open())
+			{
+				AddPerson(f, code, "佐藤", "花子", false, "1985-05-05");
+				Ui.Click(f, "buttonChange_Click");
+				Ui.Get<zTextBox>(f, "ZTBSei").Value = "鈴木";
+				Ui.CloseModals(() => Ui.Click(f, "buttonKMasterOK_Click"));
+			}
+			Assert.Equal("鈴木", Db.Scalar("select sei from kmaster where kojin_cd = :p0", code));
+		}
+
+		static void SelectTab(FormKojinDataMente f, string name)
+		{
+			TabControl tabs = Ui.Get<TabControl>(f, "tabControl1");
+			tabs.SelectedTab = Ui.Get<TabPage>(f, name);
+			Ui.Click(f, "tabControl1_SelectedIndexChanged");
+		}
+
+		/// <summary>追加/変更 on a detail tab: FormDetail is filled by its controls' Tags, then saved.</summary>
+		static void Detail(FormKojinDataMente f, string button, Action<FormDetail> fill)
+		{
+			Ui.CloseModals(() => Ui.Click(f, button), dlg =>
+			{
+				if (!(dlg is FormDetail)) return false;
+				fill((FormDetail)dlg);
+				Ui.Click(dlg, "button1_Click");
+				return true;
+			});
+		}
+
+		static zTextBox Field(Form dlg, string tag)
+		{
+			foreach (Control c in dlg.Controls)
+				if (c is zTextBox && (string)c.Tag == tag) return (zTextBox)c;
+			throw new ArgumentException(tag);
+		}
+
+		[Fact]
+		public void FamilyRowIsAddedWithAgeChangedAndDeleted()
+		{
+			string code = Code();
+			using (FormKojinDataMente f = Open())
+			{
+				AddPerson(f, code, "田中", "一郎", true, "1970-03-03");
+				SelectTab(f, "TPKkazoku");
+				Detail(f, "buttonAdd_Click", dlg =>
+				{
+					Assert.Equal("田中", Field(dlg, "sei").Value);
+					Field(dlg, "mei").Value = "次郎";
+					Field(dlg, "birthday").Text = "2000-02-01";
+					Ui.Call(dlg, "ztb_Validated", Field(dlg, "birthday"), EventArgs.Empty);
+				});
+				ListView list = Ui.Get<ListView>(f, "myListView");
+				Assert.Single(list.Items);
+				int age = (int)Db.Scalar("select extract(year from age(kijyunbi, date '2000-02-01'))::int from kijyunbi where user_id = ''");
+				Assert.Equal(age, Db.Scalar("select ageyy from kkazoku where kojin_cd = :p0 and eda = 1", code));
+
+				list.Items[0].Selected = true;
+				Detail(f, "buttonChange_Click", dlg => Field(dlg, "zokugara").Value = "長男");
+				Assert.Equal("長男", Db.Scalar("select zokugara from kkazoku where kojin_cd = :p0 and eda = 1", code));
+
+				list.Items[0].Selected = true;
+				Ui.CloseModals(() => Ui.Click(f, "buttonDelete_Click"), dlg => { dlg.DialogResult = DialogResult.OK; return false; });
+				Assert.Equal(0L, Db.Scalar("select count(*) from kkazoku where kojin_cd = :p0", code));
+			}
+		}
+
+		[Fact]
+		public void DeletePersonRemovesEveryTable()
+		{
+			string code = Code();
+			using (FormKojinDataMente f = Open())
+			{
+				AddPerson(f, code, "削除", "対象", true, "1980-01-01");
+				Db.Exec("insert into kaddr (kojin_cd, eda, jyusyo) values (:p0, 1, '東京')", code);
+				Ui.CloseModals(() => Ui.Click(f, "buttonDelete_Click"), dlg => { dlg.DialogResult = DialogResult.OK; return false; });
+			}
+			Assert.Equal(0L, Db.Scalar("select count(*) from kmaster where kojin_cd = :p0", code));
+			Assert.Equal(0L, Db.Scalar("select count(*) from kaddr where kojin_cd = :p0", code));
+		}
+	}
+}
