@@ -9,7 +9,7 @@ PGBIN=/usr/lib/postgresql/15/bin
 
 install() {
 	local need=""
-	for p in mono-complete xvfb xauth postgresql cups printer-driver-cups-pdf fonts-noto-cjk imagemagick; do
+	for p in mono-complete xvfb xauth postgresql cups printer-driver-cups-pdf fonts-noto-cjk fonts-ipafont-gothic imagemagick; do
 		dpkg -s $p >/dev/null 2>&1 || need="$need $p"
 	done
 	if [ -n "$need" ]; then

@@ -71,13 +71,13 @@ namespace FenroZa.com.Zebra5.Print
 			this.panel1.Controls.Add(this.buttonClose);
 			this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
 			this.panel1.Name = "panel1";
-			this.panel1.Size = new System.Drawing.Size(792, 40);
+			this.panel1.Size = new System.Drawing.Size(792, 44);
 			//
 			// buttonPrint
 			//
 			this.buttonPrint.Location = new System.Drawing.Point(8, 8);
 			this.buttonPrint.Name = "buttonPrint";
-			this.buttonPrint.Size = new System.Drawing.Size(80, 24);
+			this.buttonPrint.Size = new System.Drawing.Size(80, 28);
 			this.buttonPrint.Text = "印刷";
 			this.buttonPrint.Click += new System.EventHandler(this.buttonPrint_Click);
 			//
@@ -85,7 +85,7 @@ namespace FenroZa.com.Zebra5.Print
 			//
 			this.buttonPrev.Location = new System.Drawing.Point(112, 8);
 			this.buttonPrev.Name = "buttonPrev";
-			this.buttonPrev.Size = new System.Drawing.Size(80, 24);
+			this.buttonPrev.Size = new System.Drawing.Size(80, 28);
 			this.buttonPrev.Text = "前頁";
 			this.buttonPrev.Click += new System.EventHandler(this.buttonPrev_Click);
 			//
@@ -100,7 +100,7 @@ namespace FenroZa.com.Zebra5.Print
 			//
 			this.buttonNext.Location = new System.Drawing.Point(288, 8);
 			this.buttonNext.Name = "buttonNext";
-			this.buttonNext.Size = new System.Drawing.Size(80, 24);
+			this.buttonNext.Size = new System.Drawing.Size(80, 28);
 			this.buttonNext.Text = "次頁";
 			this.buttonNext.Click += new System.EventHandler(this.buttonNext_Click);
 			//
@@ -109,7 +109,7 @@ namespace FenroZa.com.Zebra5.Print
 			this.buttonClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonClose.Location = new System.Drawing.Point(392, 8);
 			this.buttonClose.Name = "buttonClose";
-			this.buttonClose.Size = new System.Drawing.Size(80, 24);
+			this.buttonClose.Size = new System.Drawing.Size(80, 28);
 			this.buttonClose.Text = "閉じる";
 			this.buttonClose.Click += new System.EventHandler(this.buttonClose_Click);
 			//
@@ -129,7 +129,7 @@ namespace FenroZa.com.Zebra5.Print
 			// printDocument
 			//
 			this.printDocument.BeginPrint += new System.Drawing.Printing.PrintEventHandler(this.printDocument_BeginPrint);
-			this.printDocument.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocument_PrintPage);
+			this.printDocument.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocument_Page);
 			//
 			// FormPreview
 			//
@@ -156,6 +156,32 @@ namespace FenroZa.com.Zebra5.Print
 		}
 
 		/// <summary>
+		/// プレビューはそのまま描く。印刷は、Mono が印刷先では文字を線と違う尺度で描くので、
+		/// ページを画像（1/100 インチ単位、200dpi）に描いてからその画像を印刷する
+		/// </summary>
+		private void printDocument_Page(object sender, PrintPageEventArgs e)
+		{
+			if (printDocument.PrintController is PreviewPrintController)
+			{
+				printDocument_PrintPage(sender, e);
+				return;
+			}
+			using (Bitmap bmp = new Bitmap(e.PageBounds.Width * 2, e.PageBounds.Height * 2))
+			{
+				bmp.SetResolution(100, 100);
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.Clear(Color.White);
+					g.ScaleTransform(2, 2);
+					PrintPageEventArgs page = new PrintPageEventArgs(g, e.MarginBounds, e.PageBounds, e.PageSettings);
+					printDocument_PrintPage(sender, page);
+					e.HasMorePages = page.HasMorePages;
+				}
+				e.Graphics.DrawImage(bmp, e.PageBounds);
+			}
+		}
+
+		/// <summary>
 		/// １ページを描く（派生クラスで実装する）
 		/// </summary>
 		protected virtual void printDocument_PrintPage(object sender, PrintPageEventArgs e)
@@ -166,6 +192,8 @@ namespace FenroZa.com.Zebra5.Print
 		{
 			if (printDialog1.ShowDialog() == DialogResult.OK)
 			{
+				// プレビューが差し替えた PrintController を印刷用に戻す
+				printDocument.PrintController = new StandardPrintController();
 				printDocument.Print();
 			}
 		}

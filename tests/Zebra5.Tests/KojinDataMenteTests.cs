@@ -66,6 +66,18 @@ namespace Zebra5.Tests
 			Assert.Equal(age, Db.Scalar("select ageyy from kmaster where kojin_cd = :p0", code));
 			Image img = ClassKojinData.GetImageData(1, 18, code);
 			Assert.Equal(new Size(30, 40), img.Size);
+
+			int oid = (int)Db.Scalar("select image_face::int from kmaster where kojin_cd = :p0", code);
+			using (FormKojinDataMente f = Open())
+			{
+				Ui.CloseModals(() => Ui.Call(f, "SeekKojinList", code));
+				Ui.Click(f, "buttonChange_Click");
+				Ui.Get<CheckBox>(f, "CBFaceDelete").Checked = true;
+				Ui.CloseModals(() => Ui.Click(f, "buttonKMasterOK_Click"));
+				Assert.Null(Ui.Get<PictureBox>(f, "pictureBoxFace").Image);
+			}
+			Assert.Equal(0, Db.Scalar("select image_face::int from kmaster where kojin_cd = :p0", code));
+			Assert.False(ClassKojinData.ExistsOid(oid));
 		}
 
 		[Fact]
@@ -179,6 +191,58 @@ namespace Zebra5.Tests
 			}
 			Assert.Equal(0L, Db.Scalar("select count(*) from kmaster where kojin_cd = :p0", code));
 			Assert.Equal(0L, Db.Scalar("select count(*) from kaddr where kojin_cd = :p0", code));
+		}
+	
+		[Fact]
+		public void ListPrintRendersPagesWithEveryRow()
+		{
+			string code = Code();
+			using (FormKojinDataMente f = Open())
+			{
+				AddPerson(f, code, "印刷", "対象", true, "1975-07-07");
+				for (int i = 1; i <= 80; i++)
+					Db.Exec("insert into kaddr (kojin_cd, eda, jyusyo) values (:p0, :p1, :p2)", code, i, "住所" + i);
+				SelectTab(f, "TPKAddr");
+				ListView list = Ui.Get<ListView>(f, "myListView");
+				Assert.Equal(80, list.Items.Count);
+				using (FormPreviewPrint preview = new FormPreviewPrint())
+				{
+					preview.Table_no = 2;
+					preview.Kojin_cd = code;
+					preview.DataListView = list;
+					System.Drawing.Printing.PrintDocument doc = Ui.Get<System.Drawing.Printing.PrintDocument>(preview, "printDocument");
+					System.Drawing.Printing.PreviewPrintController pages = new System.Drawing.Printing.PreviewPrintController();
+					doc.PrintController = pages;
+					doc.Print();
+					Assert.True(pages.GetPreviewPageInfo().Length > 1);
+					Assert.Equal(80, Ui.Get<int>(preview, "dataPos"));
+				}
+			}
+		}
+	}
+
+	public class KojinDataRuleTests
+	{
+		public KojinDataRuleTests() { Db.Ensure(); }
+
+		[Fact]
+		public void GetFieldDataTakesFirstLastOrAllByTheOrderField()
+		{
+			string code = "R" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Db.Exec("insert into kaddr (kojin_cd, eda, idoubi, jyusyo) values (:p0, 1, '2020-01-01', '新'), (:p0, 2, '2001-01-01', '旧'), (:p0, 3, '2010-01-01', '中')", code);
+			Assert.Equal(new ArrayList { "旧" }, ClassKojinData.GetFieldData(2, 5, code, "first"));
+			Assert.Equal(new ArrayList { "新" }, ClassKojinData.GetFieldData(2, 5, code, "last"));
+			Assert.Equal(new ArrayList { "旧", "中", "新" }, ClassKojinData.GetFieldData(2, 5, code, "all"));
+		}
+
+		[Fact]
+		public void GetFieldDataShowsSelectionNamesAndBooleanMarks()
+		{
+			string code = "R" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Db.Exec("insert into kmaster (kojin_cd, sex) values (:p0, 2)", code);
+			Db.Exec("insert into kshikaku (kojin_cd, eda, kousin) values (:p0, 1, true)", code);
+			Assert.Equal(new ArrayList { "女性" }, ClassKojinData.GetFieldData(1, 8, code, "all"));
+			Assert.Equal(new ArrayList { "○" }, ClassKojinData.GetFieldData(5, 5, code, "all"));
 		}
 	}
 }

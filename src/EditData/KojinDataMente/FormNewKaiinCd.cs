@@ -60,9 +60,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			//
 			// buttonOK
 			//
-			this.buttonOK.Location = new System.Drawing.Point(144, 56);
+			this.buttonOK.Location = new System.Drawing.Point(120, 56);
 			this.buttonOK.Name = "buttonOK";
-			this.buttonOK.Size = new System.Drawing.Size(80, 28);
+			this.buttonOK.Size = new System.Drawing.Size(96, 28);
 			this.buttonOK.TabIndex = 1;
 			this.buttonOK.Text = "ＯＫ";
 			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
@@ -70,9 +70,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			// buttonCancel
 			//
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.buttonCancel.Location = new System.Drawing.Point(240, 56);
+			this.buttonCancel.Location = new System.Drawing.Point(224, 56);
 			this.buttonCancel.Name = "buttonCancel";
-			this.buttonCancel.Size = new System.Drawing.Size(80, 28);
+			this.buttonCancel.Size = new System.Drawing.Size(96, 28);
 			this.buttonCancel.TabIndex = 2;
 			this.buttonCancel.Text = "キャンセル";
 			//

@@ -55,7 +55,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				w[i] = Math.Max(FDataListView.Columns[i].Width, 20);
 				total += w[i];
 			}
-			float scale = total > e.MarginBounds.Width ? e.MarginBounds.Width / total : 1;
+			float scale = e.MarginBounds.Width / total;
 			float cx = x;
 			for (int i = 0; i < w.Length; i++)
 			{
