@@ -452,7 +452,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             CBTable.Items.Clear();
             string sql = "select table_no, name_j from info_table where use = true and name_j != '' order by table_no";
             NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
             while (dr.Read())
             {
                 if (ClassKojinData.UseTable(Convert.ToInt32(dr["table_no"])) == true &&
@@ -474,7 +474,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("table_no", DbType.Int32));
             cmd.Parameters["table_no"].Value = table_no;
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
             while (dr.Read())
             {
                 CBField.Items.Add(dr["name_j"].ToString());
@@ -842,7 +842,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("kensaku_no", DbType.Int32));
             cmd.Parameters["kensaku_no"].Value = FKensaku_no;
-            NpgsqlDataReader dr = cmd.ExecuteReader();
+            DataTableReader dr = ClassKojinData.ReadAll(cmd);
             while (dr.Read())
             {
                 FKensaku_mei = dr["kensaku_mei"].ToString();
@@ -853,7 +853,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("kensaku_no", DbType.Int32));
             cmd.Parameters["kensaku_no"].Value = FKensaku_no;
-            dr = cmd.ExecuteReader();
+            dr = ClassKojinData.ReadAll(cmd);
             while (dr.Read())
             {
                 int table_no = Convert.ToInt32(dr["table_no"]);
