@@ -844,7 +844,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			for(int i=0; i<(this.printDocument.PrinterSettings.PaperSizes.Count); i++) {
 				PaperSize ps = this.printDocument.PrinterSettings.PaperSizes[i];
 				this.comboPaperSize.Items.Add(ps);
-				if (ps.Kind == this.pageSettings.PaperSize.Kind) {
+				if (ps.PaperName == this.pageSettings.PaperSize.PaperName) {
 					defIndex = i;
 				}
 			}
@@ -966,7 +966,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			cmInsert = MakeInsertCommand();
 			cmInsert.Parameters["print_design_name"].Value = print_design_name;
 			cmInsert.Parameters["user_id"].Value = FormMain.User_id;
-			cmInsert.Parameters["paper_kind"].Value = this.pageSettings.PaperSize.Kind.ToString();
+			cmInsert.Parameters["paper_kind"].Value = this.pageSettings.PaperSize.PaperName;
 			cmInsert.Parameters["landscape"].Value = this.pageSettings.Landscape;
 			cmInsert.Parameters["margin_top"].Value = this.pageSettings.Margins.Top;
 			cmInsert.Parameters["margin_bottom"].Value = this.pageSettings.Margins.Bottom;
@@ -1078,7 +1078,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 				cmInsert = MakeInsertCommandMeisai();
 				cmInsert.Parameters["print_design_no"].Value = print_design_no;
 				cmInsert.Parameters["data_row_no"].Value = d.DataRowNo;
-				cmInsert.Parameters["data_type"].Value = d.DataType;
+				cmInsert.Parameters["data_type"].Value = (int)d.DataType;
 				cmInsert.Parameters["table_no"].Value = d.Table_no;
 				cmInsert.Parameters["field_no"].Value = d.Field_no;
 				cmInsert.Parameters["format"].Value = d.Format;
@@ -1106,6 +1106,9 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 				cmInsert.Parameters["draw_area"].Value = d.Draw_area;
 				cmInsert.Parameters["orderby"].Value = d.OrderBy;
 				cmInsert.Parameters["resizable"].Value = d.Resizable;
+				// float8 の列には double で渡す
+				foreach (NpgsqlParameter p in cmInsert.Parameters)
+					if (p.DbType == System.Data.DbType.Double) p.Value = Convert.ToDouble(p.Value);
 				cmInsert.ExecuteNonQuery();
 			}
 		}
@@ -1138,7 +1141,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			cmUpdate.Parameters.Add(new NpgsqlParameter("data_width",System.Data.DbType.Int32));
 			cmUpdate.Parameters.Add(new NpgsqlParameter("data_height",System.Data.DbType.Int32));
 			cmUpdate.Parameters["print_design_no"].Value = this.FPrint_design_no;
-			cmUpdate.Parameters["paper_kind"].Value = this.pageSettings.PaperSize.Kind.ToString();
+			cmUpdate.Parameters["paper_kind"].Value = this.pageSettings.PaperSize.PaperName;
 			cmUpdate.Parameters["landscape"].Value = this.pageSettings.Landscape;
 			cmUpdate.Parameters["margin_top"].Value = this.pageSettings.Margins.Top;
 			cmUpdate.Parameters["margin_bottom"].Value = this.pageSettings.Margins.Bottom;
@@ -1231,13 +1234,14 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			NpgsqlCommand nc = new NpgsqlCommand(strSQL,FormMain.GlobalCon);
 			nc.Parameters.Add(new NpgsqlParameter("print_design_no",System.Data.DbType.Int32));
 			nc.Parameters["print_design_no"].Value = print_design_no;
-			NpgsqlDataReader npdr = nc.ExecuteReader();
+			System.Data.DataTableReader npdr = ClassKojinData.ReadAll(nc);
 			while(npdr.Read()) {
 				this.textBoxPrint_design_name.Text = npdr["print_design_name"].ToString();
 				PaperSize ps = null;
 				for(int i=0; i<(this.printDocument.PrinterSettings.PaperSizes.Count); i++) {
 					ps = this.printDocument.PrinterSettings.PaperSizes[i];
-					if(ps.Kind == (System.Drawing.Printing.PaperKind)System.Enum.Parse(typeof(System.Drawing.Printing.PaperKind),npdr["paper_kind"].ToString())) break;
+					// Mono は一覧の用紙の Kind をほとんど Custom にするので、名前でも探す
+					if(ps.Kind.ToString() == npdr["paper_kind"].ToString() || ps.PaperName == npdr["paper_kind"].ToString()) break;
 				}
 				this.pageSettings.PaperSize = ps;
 				this.pageSettings.Margins.Top = Convert.ToInt32(npdr["margin_top"]);
@@ -1255,7 +1259,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			nc = new NpgsqlCommand(strSQL,FormMain.GlobalCon);
 			nc.Parameters.Add(new NpgsqlParameter("print_design_no",System.Data.DbType.Int32));
 			nc.Parameters["print_design_no"].Value = print_design_no;
-			npdr = nc.ExecuteReader();
+			npdr = ClassKojinData.ReadAll(nc);
 			while(npdr.Read()) {
 				zDataRow datarow = new zDataRow();
 				datarow.DataRowNo = Convert.ToInt32(npdr["data_row_no"]);
@@ -1551,15 +1555,19 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			ndatadetail.InsertCommand.Parameters[21].SourceColumn = "rireki";
 			ndatadetail.InsertCommand.Parameters[22].SourceColumn = "draw_area";
 			ndatadetail.InsertCommand.Parameters[23].SourceColumn = "orderby";
+			ndatadetail.InsertCommand.Parameters[24].SourceColumn = "resizable";
 
 			System.Data.DataSet ds = new System.Data.DataSet();
+			// スキーマのない XML は全て文字列で読まれるので、表の型を先に読み込んでおく
+			new NpgsqlDataAdapter("select * from print_design where false", FormMain.GlobalCon).Fill(ds, "print_design");
+			new NpgsqlDataAdapter("select * from print_meisai where false", FormMain.GlobalCon).Fill(ds, "print_meisai");
 			System.Xml.XmlReaderSettings xrs = new System.Xml.XmlReaderSettings();
 			xrs.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
 			xrs.XmlResolver = null;
 			using (System.Xml.XmlReader xr = System.Xml.XmlReader.Create(filename, xrs)) {
 				ds.ReadXml(xr);
 			}
-			if(ds.Tables.IndexOf("print_design") < 0) {
+			if(ds.Tables["print_design"].Rows.Count == 0) {
 				System.Windows.Forms.MessageBox.Show("読み込んだファイルが不適切です");
 				return;
 			}
