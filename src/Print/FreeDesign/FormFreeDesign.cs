@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using FenroZa.com.Zebra5.Utils;
 
@@ -45,6 +46,22 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign
 			this.textBoxFooterH.Text = ClassUtils.Paper2mm(FooterHeight).ToString("0.0");
 			this.textBoxDataW.Text = ClassUtils.Paper2mm(DataWidth).ToString("0.0");
 			this.textBoxDataH.Text = ClassUtils.Paper2mm(DataHeight).ToString("0.0");
+		}
+
+		/// <summary>
+		/// 保存されたレイアウトを GetData で読み込んで、帳票印刷のプレビューに渡す。項目の一覧を返す
+		/// </summary>
+		internal ArrayList SetPreview(int print_design_no, FenroZa.com.Zebra5.Print.FreePrint.FormPreviewFreePrint preview)
+		{
+			NewDocument();
+			GetData(print_design_no);
+			preview.PageSettings = this.pageSettings;
+			preview.HeaderHeight = this.HeaderHeight;
+			preview.FooterHeight = this.FooterHeight;
+			preview.DataHeight = this.DataHeight;
+			preview.DataWidth = this.DataWidth;
+			preview.DataArray = this.zPBData.DataArray;
+			return this.zPBData.DataArray;
 		}
 
 		/// <summary>

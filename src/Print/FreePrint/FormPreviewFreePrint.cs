@@ -482,6 +482,29 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 			printDocument.DefaultPageSettings.PaperSize = FPageSettings.PaperSize;
 			printDocument.DefaultPageSettings.Landscape = FPageSettings.Landscape;
 			printDocument.DefaultPageSettings.Margins = FPageSettings.Margins;
+			SetGrid();
+		}
+
+		/// <summary>
+		/// 用紙の大きさ（横向きなら幅と高さを入れ替える）と余白から、ヘッダ・データ・フッタの原点と、
+		/// １ページに入るデータの列数・行数を決める
+		/// </summary>
+		private void SetGrid()
+		{
+			s_w = FPageSettings.PaperSize.Width;
+			s_h = FPageSettings.PaperSize.Height;
+			if (FPageSettings.Landscape)
+			{
+				s_w = FPageSettings.PaperSize.Height;
+				s_h = FPageSettings.PaperSize.Width;
+			}
+			System.Drawing.Printing.Margins m = FPageSettings.Margins;
+			OriginHeader = new PointF(m.Left, m.Top);
+			OriginData = new PointF(m.Left, m.Top + FHeaderHeight);
+			OriginFooter = new PointF(m.Left, s_h - m.Bottom - FFooterHeight);
+			col = Math.Max(1, (s_w - m.Left - m.Right) / Math.Max(1, FDataWidth));
+			row = Math.Max(1, (s_h - m.Top - m.Bottom - FHeaderHeight - FFooterHeight) / Math.Max(1, FDataHeight));
+			personPpage = col * row;
 		}
 	}
 }
