@@ -245,7 +245,7 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 			ShikiArray = new ArrayList();
 			string sql = "select field_no, shiki from keisanshiki where doit = true and shiki != ''";
 			NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
-			NpgsqlDataReader dr = cmd.ExecuteReader();
+			DataTableReader dr = ClassKojinData.ReadAll(cmd);
 			while (dr.Read()) {
 				CShiki sh = new CShiki();
 				sh.Field_no = Convert.ToInt32(dr["field_no"]);
@@ -276,7 +276,7 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 				cmd.Parameters["end"].Value = tbTo.Text;
 			}
 			cmd.CommandText = sql;
-			NpgsqlDataReader dr = cmd.ExecuteReader();
+			DataTableReader dr = ClassKojinData.ReadAll(cmd);
 			while(dr.Read()) {
 				KojinArray.Add(dr["kojin_cd"].ToString());
 			}
@@ -356,7 +356,7 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 				try {
 					cmd.Parameters["atai"].Value = Convert.ToDouble(atai);
 				} catch {
-					cmd.Parameters["atai"].Value = 0;
+					cmd.Parameters["atai"].Value = 0d;
 				}
 			}
 			cmd.ExecuteNonQuery();
