@@ -271,7 +271,7 @@ namespace FenroZa.com.Zebra5.Kanrisya
 			Npgsql.NpgsqlCommand Myq = new Npgsql.NpgsqlCommand(QueryString,FormMain.GlobalCon);
 			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("table_no", System.Data.DbType.Int32));
 			Myq.Parameters["table_no"].Value = FTable_no;
-			Npgsql.NpgsqlDataReader dr= Myq.ExecuteReader();
+			System.Data.DataTableReader dr = FenroZa.com.Zebra5.Utils.ClassKojinData.ReadAll(Myq);
 			// If no row matches, the controls keep their designer values: the text box shows
 			// "textBox1" and every box is unchecked. If several rows match, the last one read
 			// wins.
