@@ -51,6 +51,11 @@ printer_start() {
 	lpadmin -d PDF
 }
 
+# stand-ins for Windows programs (stubs/): cmd.exe on the PATH; the folder where libpq and the
+# pg_dump.exe stand-in find the password file that Zebra5 writes before a backup
+export PATH="$ROOT/stubs/cmd:$PATH"
+mkdir -p "${XDG_CONFIG_HOME:-$HOME/.config}/postgresql"
+
 case "$1" in
 test)
 	install
@@ -63,7 +68,7 @@ test)
 	cd tests/Zebra5.Tests/bin/Debug/net48
 	rm -f Zebra5.ini
 	set +e
-	xvfb-run -a -s "-screen 0 1280x1024x24" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe Zebra5.Tests.dll -parallel none | tee /tmp/zebra5-test.log
+	xvfb-run -a -s "-screen 0 1280x1024x24" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe Zebra5.Tests.exe -parallel none -noshadow | tee /tmp/zebra5-test.log
 	rc=${PIPESTATUS[0]}
 	# the closing line: N passed, N failed, N skipped
 	sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/zebra5-test.log |

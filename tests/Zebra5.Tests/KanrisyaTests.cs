@@ -50,6 +50,7 @@ namespace Zebra5.Tests
 			finally
 			{
 				Db.Exec("update info_table set name_j = '配属' where table_no = 3");
+				using (FormMain main = new FormMain()) Ui.Call(main, "GetMeisyou");
 			}
 		}
 
