@@ -84,12 +84,13 @@ start)
 	postgres_stop
 	postgres_start /var/lib/postgresql/zebra5
 	printer_start
-	cat <<'MSG'
+	cat <<MSG
 On the first start Zebra5 shows its setup dialog (初期設定). Type:
   データベースがあるコンピュータのＩＰアドレス   127.0.0.1
   データベース管理者のユーザＩＤ               postgres
   データベース管理者のパスワード               VerySecret
   データベース管理者のデータベース             postgres
+  PostgreSQL Windows 版 ... のフォルダ            $ROOT/stubs/postgresql
 then press ＯＫ.
 MSG
 	export LANG=ja_JP.UTF-8 MONO_IOMAP=all

@@ -180,6 +180,42 @@ namespace Zebra5.Tests
 		}
 
 		[Fact]
+		public void DepartmentRowTakesTheChainedDropDownsAndReadsThemBack()
+		{
+			string code = Code();
+			int honsya = Convert.ToInt32(Db.Scalar("insert into haizoku_master (parent_haizoku_no, haizoku_name) values (0, :p0) returning haizoku_no", "本社" + code));
+			int eigyou = Convert.ToInt32(Db.Scalar("insert into haizoku_master (parent_haizoku_no, haizoku_name) values (:p0, '営業部') returning haizoku_no", honsya));
+			using (FormKojinDataMente f = Open())
+			{
+				AddPerson(f, code, "配属", "太郎", true, "1980-01-01");
+				SelectTab(f, "TPKHaizoku");
+				Detail(f, "buttonAdd_Click", dlg =>
+				{
+					Field(dlg, "hatsureibi").Text = "2020-04-01";
+					Choose(dlg, "0", honsya);
+					Choose(dlg, "1", eigyou);
+				});
+				Assert.Equal(honsya + "/" + eigyou + "/-1", Db.Scalar("select haizoku1 || '/' || haizoku2 || '/' || haizoku3 from khaizoku where kojin_cd = :p0", code));
+
+				Ui.Get<ListView>(f, "myListView").Items[0].Selected = true;
+				Detail(f, "buttonChange_Click", dlg =>
+				{
+					Assert.Equal(eigyou, ((zComboHaizoku)dlg.Controls["1"]).Haizoku_no);
+					Field(dlg, "bikou").Value = "異動";
+				});
+				Assert.Equal(eigyou, Db.Scalar("select haizoku2 from khaizoku where kojin_cd = :p0", code));
+			}
+		}
+
+		/// <summary>Picks a department in the drop-down at that place of the chain, which fills the next one.</summary>
+		static void Choose(Form dlg, string place, int haizoku_no)
+		{
+			zComboHaizoku combo = (zComboHaizoku)dlg.Controls[place];
+			combo.SetNo(haizoku_no);
+			Ui.Call(dlg, "zch_SelectedIndexChanged", combo, EventArgs.Empty);
+		}
+
+		[Fact]
 		public void DeletePersonRemovesEveryTable()
 		{
 			string code = Code();
