@@ -41,5 +41,33 @@ namespace Zebra5.Tests
 			for (int i = 0; i < texts.Length; i++) texts[i] = tabs.TabPages[i].Text;
 			return texts;
 		}
+
+		[Fact]
+		public void StartUpUpgradesAnOlderDatabaseAndLeavesACurrentOneAlone()
+		{
+			string before = Db.Scalar("select string_agg(table_no || '.' || field_no, ',' order by table_no) from info_field where orderby = 1").ToString();
+			Db.Exec("alter table info_field drop column orderby");
+			Db.Exec("alter table kmaster drop column quitreason");
+			Db.Exec("delete from info_field where table_no = 1 and name_e = 'quitreason'");
+			for (int run = 0; run < 2; run++)
+			{
+				new FenroZa.com.Zebra5.StartUp.AddOrderByField().Add();
+				new FenroZa.com.Zebra5.StartUp.AddQuitReason().Add();
+			}
+			Assert.Equal(before, Db.Scalar("select string_agg(table_no || '.' || field_no, ',' order by table_no) from info_field where orderby = 1"));
+			Assert.Equal(19, Db.Scalar("select field_no from info_field where table_no = 1 and name_e = 'quitreason'"));
+			Assert.Equal(1L, Db.Scalar("select count(*) from information_schema.columns where table_name = 'kmaster' and column_name = 'quitreason'"));
+		}
+
+		[Fact]
+		public void AboutBoxShowsTheLimitedEditionOnItsBackground()
+		{
+			using (FormAboutZebra f = new FormAboutZebra())
+			{
+				Ui.Click(f, "FormAboutZebra_Load");
+				Assert.Equal("機能限定版", Ui.Get<Label>(f, "labelGentei").Text);
+				Assert.NotNull(f.BackgroundImage);
+			}
+		}
 	}
 }
