@@ -160,16 +160,8 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign
 					else listBoxItems.Items.Add(d);
 				}
 				// 並べる順は OrderBy の小さいものから
-				keys.Sort(new OrderByComparer());
+				keys.Sort(new zDataRow.OrderByComparer());
 				foreach (zDataRow d in keys) listBoxSort.Items.Add(d);
-			}
-		}
-
-		private class OrderByComparer : IComparer
-		{
-			public int Compare(object x, object y)
-			{
-				return ((zDataRow)x).OrderBy.CompareTo(((zDataRow)y).OrderBy);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 
 namespace FenroZa.com.Zebra5.Print.FreeDesign
@@ -14,6 +15,17 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign
 		public enum zPrintDataType
 		{
 			Data, Label, Line, Image
+		}
+
+		/// <summary>
+		/// OrderBy（ソートの順位）の小さい順に並べる（ソートの指定と帳票印刷で使う）
+		/// </summary>
+		internal class OrderByComparer : IComparer
+		{
+			public int Compare(object x, object y)
+			{
+				return ((zDataRow)x).OrderBy.CompareTo(((zDataRow)y).OrderBy);
+			}
 		}
 
 		private int FDataRowNo = 0;

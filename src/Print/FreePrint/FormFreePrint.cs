@@ -229,7 +229,7 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 				if (d.DataType == zDataRow.zPrintDataType.Data && d.OrderBy > 0) keys.Add(d);
 			}
 			if (keys.Count == 0) return kojin_list;
-			keys.Sort(new OrderByComparer());
+			keys.Sort(new zDataRow.OrderByComparer());
 
 			ArrayList rows = new ArrayList();
 			foreach (string kojin_cd in kojin_list)
@@ -248,14 +248,6 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 			ArrayList sorted = new ArrayList();
 			foreach (string[] row in rows) sorted.Add(row[row.Length - 1]);
 			return sorted;
-		}
-
-		private class OrderByComparer : IComparer
-		{
-			public int Compare(object x, object y)
-			{
-				return ((zDataRow)x).OrderBy.CompareTo(((zDataRow)y).OrderBy);
-			}
 		}
 
 		/// <summary>
