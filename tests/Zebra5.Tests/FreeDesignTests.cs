@@ -57,7 +57,7 @@ namespace Zebra5.Tests
 				{
 					if (!(dlg is FormEditLabel)) return false;
 					((FormEditLabel)dlg).Label = "社員証";
-					Ui.Click(dlg, "buttonOK_Click");
+					Ui.Press(dlg, "ＯＫ");
 					return true;
 				});
 				Place(pb, zMouseMode.Image, 150, 10, dlg =>
@@ -77,7 +77,7 @@ namespace Zebra5.Tests
 				{
 					if (!(dlg is FormSaveDialog)) return false;
 					Ui.Get<TextBox>(dlg, "textBox1").Text = name;
-					Ui.Click(dlg, "buttonOK_Click");
+					Ui.Press(dlg, "ＯＫ");
 					return true;
 				});
 			}

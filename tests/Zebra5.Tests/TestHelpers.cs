@@ -127,5 +127,13 @@ namespace Zebra5.Tests
 		{
 			Call(form, handler, form, EventArgs.Empty);
 		}
+
+		/// <summary>Presses the button with this caption that is shown on the open form, as a user does.</summary>
+		public static void Press(Form form, string caption)
+		{
+			foreach (Control c in form.Controls)
+				if (c is Button && c.Text == caption && c.Visible) { ((Button)c).PerformClick(); return; }
+			throw new Xunit.Sdk.XunitException(caption + " is not on " + form.Text);
+		}
 	}
 }

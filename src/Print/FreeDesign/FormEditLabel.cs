@@ -80,6 +80,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign
 			this.ClientSize = new System.Drawing.Size(416, 128);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.textBox1);
+			this.Controls.Add(this.buttonOK);
 			this.Controls.Add(this.buttonCancel);
 			this.Font = new System.Drawing.Font("ＭＳ ゴシック", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(128)));
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
