@@ -723,7 +723,7 @@ namespace FenroZa.com.Zebra5.Utils
 			}
 		}
 		/// <summary>
-		/// 利用者の基準日に在職している人（退職日が基準日より後か、ない人）の一覧。
+		/// 利用者の基準日に在職している人（入社日が基準日以前か、ない人で、退職日が基準日より後か、ない人）の一覧。
 		/// 年齢・勤続（年と月）は基準日現在、配属は基準日以前の最新の配属の行の、
 		/// 設定されている一番深い配属（項目 6～8）。列: kojin_cd, sei, mei, sex, ageyy, agemm, keizokuyy, keizokumm, haizoku_no
 		/// </summary>
@@ -735,7 +735,8 @@ namespace FenroZa.com.Zebra5.Utils
 				"extract(year from age(b.kijyunbi, k.joindate)) as keizokuyy, extract(month from age(b.kijyunbi, k.joindate)) as keizokumm, " +
 				"coalesce((select case when h." + h3 + " > 0 then h." + h3 + " when h." + h2 + " > 0 then h." + h2 + " when h." + h1 + " > 0 then h." + h1 + " end " +
 				"from khaizoku h where h.kojin_cd = k.kojin_cd and h.hatsureibi <= b.kijyunbi order by h.hatsureibi desc, h.eda desc limit 1), 0) as haizoku_no " +
-				"from kmaster k, kijyunbi b where b.user_id = :user_id and (k.quitdate is null or k.quitdate > b.kijyunbi) order by k.kojin_cd";
+				"from kmaster k, kijyunbi b where b.user_id = :user_id and (k.joindate is null or k.joindate <= b.kijyunbi) " +
+				"and (k.quitdate is null or k.quitdate > b.kijyunbi) order by k.kojin_cd";
 			NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
 			cmd.Parameters.Add(new NpgsqlParameter("user_id", DbType.String));
 			cmd.Parameters["user_id"].Value = user_id;

@@ -10,7 +10,7 @@ using Xunit;
 namespace Zebra5.Tests
 {
 	/// <summary>
-	/// Five persons in two departments under a head office, on the base date 2025-04-01; everybody else has left.
+	/// Five persons in two departments under a head office, on the base date 2025-04-01; one more is hired after it, everybody else has left.
 	/// </summary>
 	public class AnalyzeTests
 	{
@@ -32,6 +32,7 @@ namespace Zebra5.Tests
 			Person("D", 2, "1995-04-01", "2018-04-01", null, -1);
 			Person("E", 1, "1985-04-01", "2010-04-01", "2025-03-31", soumu);
 			Person("F", 1, "1985-04-01", "2010-04-01", "2025-04-01", soumu);
+			Person("G", 2, "2002-05-01", "2025-06-01", null, eigyou);
 		}
 
 		void Person(string id, int sex, string birthday, string joindate, string quitdate, int dept)
