@@ -113,12 +113,34 @@ namespace Zebra5.Tests
 		}
 
 		[Fact]
+		public void OrSearchWithTheBaseDateMatchesEachPersonOnTheRowValidThenAndCloseMenuCloses()
+		{
+			// on 2015-01-01 B is in 営業 (row of 2000; 総務 from 2020); D's only row is of 2020
+			Db.Exec("update kijyunbi set kijyunbi = '2015-01-01' where user_id = ''");
+			Db.Exec("insert into kmaster (kojin_cd, sei, mei, sex) values (:p0, :p1, 'D', 2)", tag + "D", tag);
+			Db.Exec("insert into khaizoku (kojin_cd, eda, hatsureibi, haizokus) values (:p0, 2, '2020-04-01', :p1), (:p2, 1, '2020-04-01', :p3)", tag + "B", "総務" + tag, tag + "D", "営業" + tag);
+			using (FormSettei f = Open())
+			{
+				AddCondition(f, "個人マスタ", "個人番号", "＝", tag + "D", "ＯＲ");
+				AddCondition(f, "個人マスタ", "個人番号", "＝", tag + "B", "ＥＮＤ");
+				Assert.Equal(new List<string> { tag + "B" }, Start(f));
+				Ui.Get<MenuItem>(f, "menuItem2").PerformClick();
+				Assert.False(f.Visible);
+			}
+		}
+
+		[Fact]
 		public void SavedConditionsOpenBackAndDelete()
 		{
 			int no;
+			List<string> found;
+			Db.Exec("update kmaster set birthday = '1985-01-01' where kojin_cd = :p0", tag + "B");
 			using (FormSettei f = Open())
 			{
-				AddCondition(f, "個人マスタ", "性別", "＝", "女性", "ＥＮＤ");
+				AddCondition(f, "個人マスタ", "性別", "＝", "女性", "ＡＮＤ");
+				AddCondition(f, "個人マスタ", "生年月日", "＜", "1990-01-01", "ＥＮＤ");
+				found = Start(f);
+				Assert.Contains(tag + "B", found);
 				Ui.CloseModals(() => Ui.Click(f, "menuItem4_Click"), dlg =>
 				{
 					if (!(dlg is FormJyoukenSave)) return false;
@@ -143,9 +165,9 @@ namespace Zebra5.Tests
 			{
 				Ui.CloseModals(() => Ui.Click(f, "menuItem6_Click"), choose);
 				ListView list = Ui.Get<ListView>(f, "listView1");
-				Assert.Single(list.Items);
+				Assert.Equal(2, list.Items.Count);
 				Assert.Equal("女性", list.Items[0].SubItems[3].Text);
-				Assert.Contains(tag + "B", Start(f));
+				Assert.Equal(found, Start(f));
 
 				Ui.CloseModals(() => Ui.Click(f, "menuItem7_Click"), choose);
 			}

@@ -334,6 +334,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             // 
             this.menuItem2.Index = 5;
             this.menuItem2.Text = "閉じる(&X)";
+            this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
             // 
             // buttonStart
             // 
@@ -686,7 +687,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             if (cbKouryo.Checked == true)
             {
                 strKiteiKaigai = strKiteiKaigai + ", (select kojin_cd, max(hatsureibi) as hatsureibi from khaizoku join kijyunbi on (khaizoku.hatsureibi <= kijyunbi.kijyunbi and kijyunbi.user_id = E'" + ("" + FormMain.User_id).Replace("\\", "\\\\").Replace("'", "''") + "')  group by kojin_cd) as ttt ";
-                strJyouken = strJyouken + " and khaizoku.kojin_cd = ttt.kojin_cd and khaizoku.hatsureibi = ttt.hatsureibi ";
+                strJyouken = "(" + strJyouken + ") and khaizoku.kojin_cd = ttt.kojin_cd and khaizoku.hatsureibi = ttt.hatsureibi ";
             }
 
             string strSQL = "";
@@ -875,7 +876,8 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
                 {
                     itm.SubItems.Add("ＥＮＤ");
                 }
-                itm.SubItems.Add(dr["atai_no"].ToString());
+                // 項目番号のない行は atai_no が 0 で保存されている（名称・配属の番号は 1 から）
+                itm.SubItems.Add(ClassUtils.Int32Val(dr["atai_no"]) > 0 ? dr["atai_no"].ToString() : "");
                 listView1.Items.Add(itm);
             }
         }
@@ -938,6 +940,11 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
                     JyoukenOpen();
                 }
             }
+        }
+
+        private void menuItem2_Click(object sender, System.EventArgs e)
+        {
+            this.Close();
         }
 
         private void menuItem7_Click(object sender, System.EventArgs e)
