@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using FenroZa.com.Zebra5.EditData.KojinDataMente;
 using FenroZa.com.Zebra5.UserControls;
@@ -230,20 +231,20 @@ namespace Zebra5.Tests
 		}
 	
 		[Fact]
-		public void ListPrintRendersPagesWithEveryRow()
+		public void ListPrintRendersPagesWithEveryRowInTheVisibleColumnsWhole()
 		{
 			string code = Code();
 			using (FormKojinDataMente f = Open())
 			{
 				AddPerson(f, code, "印刷", "対象", true, "1975-07-07");
 				for (int i = 1; i <= 80; i++)
-					Db.Exec("insert into kaddr (kojin_cd, eda, jyusyo) values (:p0, :p1, :p2)", code, i, "住所" + i);
-				SelectTab(f, "TPKAddr");
+					Db.Exec("insert into khaizoku (kojin_cd, eda, hatsureibi, hatsurei_kubun, haizokus) values (:p0, :p1, '2008-04-01', 1, :p2)", code, i, "営業第" + i + "課");
+				SelectTab(f, "TPKHaizoku");
 				ListView list = Ui.Get<ListView>(f, "myListView");
 				Assert.Equal(80, list.Items.Count);
 				using (FormPreviewPrint preview = new FormPreviewPrint())
 				{
-					preview.Table_no = 2;
+					preview.Table_no = 3;
 					preview.Kojin_cd = code;
 					preview.DataListView = list;
 					System.Drawing.Printing.PrintDocument doc = Ui.Get<System.Drawing.Printing.PrintDocument>(preview, "printDocument");
@@ -252,6 +253,19 @@ namespace Zebra5.Tests
 					doc.Print();
 					Assert.True(pages.GetPreviewPageInfo().Length > 1);
 					Assert.Equal(80, Ui.Get<int>(preview, "dataPos"));
+
+					// the hidden code-number columns get no room; the others hold their widest text
+					using (Bitmap bmp = new Bitmap(10, 10))
+					using (Graphics g = Graphics.FromImage(bmp))
+					using (Font font = new Font("ＭＳ ゴシック", 10))
+					{
+						float[] w = (float[])Ui.Call(preview, "ColumnWidths", g, font, 10000f);
+						Assert.Contains(list.Columns.Cast<ColumnHeader>(), c => c.Width == 0);
+						for (int i = 0; i < w.Length; i++)
+							if (list.Columns[i].Width == 0) Assert.Equal(0, w[i]);
+							else Assert.True(w[i] >= g.MeasureString(list.Items[79].SubItems[i].Text, font).Width && w[i] >= g.MeasureString(list.Columns[i].Text, font).Width);
+						Assert.Equal(100, Math.Round(((float[])Ui.Call(preview, "ColumnWidths", g, font, 100f)).Sum()));
+					}
 				}
 			}
 		}

@@ -70,9 +70,13 @@ namespace Zebra5.Tests
 			Assert.Equal(tag + "A", Db.Scalar("select string_agg(kojin_cd, ',') from kensaku_kekka where user_id = ''"));
 			using (var mente = KojinDataMenteTests.Open())
 			{
+				TextBox pos = Ui.Get<TextBox>(mente, "textBoxCurrPos");
+				pos.Text = "99999";
+				Ui.Call(mente, "textBoxCurrPos_KeyDown", pos, new KeyEventArgs(Keys.Return));
 				Ui.Get<RadioButton>(mente, "RBKensaku").Checked = true;
-				Ui.Call(mente, "GetKojinList");
 				Assert.Single(Ui.Get<System.Collections.ArrayList>(mente, "FKojinList"));
+				Assert.Equal(tag + "A", Ui.Get<TextBox>(mente, "textBoxKojinCd").Text);
+				Assert.Equal("1", pos.Text);
 			}
 		}
 

@@ -1116,6 +1116,8 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			}
 			labelTotal.Text = "/ " + this.FKojinList.Count.ToString();
 
+			if (FCurrPos < 0)
+				FCurrPos = 0;
 			if (FCurrPos >= FKojinList.Count)
 				FCurrPos = FKojinList.Count - 1;
 
@@ -2084,6 +2086,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 		private void RBKensaku_CheckedChanged(object sender, System.EventArgs e)
 		{
 			GetKojinList();
+			GetData();
 		}
 
 		private void button1_Click(object sender, System.EventArgs e)

@@ -48,36 +48,52 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 
 			e.Graphics.DrawString(ClassKojinData.GetTableNameJ(FTable_no) + "　" + FormMain.KojinCdName + "：" + FKojin_cd, new Font("ＭＳ ゴシック", 14), b, x, y);
 			y += h * 2;
-			float[] w = new float[FDataListView.Columns.Count];
-			float total = 0;
-			for (int i = 0; i < w.Length; i++)
-			{
-				w[i] = Math.Max(FDataListView.Columns[i].Width, 20);
-				total += w[i];
-			}
-			float scale = e.MarginBounds.Width / total;
+			float[] w = ColumnWidths(e.Graphics, f, e.MarginBounds.Width);
 			float cx = x;
 			for (int i = 0; i < w.Length; i++)
 			{
-				e.Graphics.DrawString(FDataListView.Columns[i].Text, f, b, new RectangleF(cx, y, w[i] * scale, h));
-				cx += w[i] * scale;
+				if (w[i] == 0) continue;
+				e.Graphics.DrawString(FDataListView.Columns[i].Text, f, b, new RectangleF(cx, y, w[i], h));
+				cx += w[i];
 			}
 			y += h;
-			e.Graphics.DrawLine(Pens.Black, x, y, x + total * scale, y);
+			e.Graphics.DrawLine(Pens.Black, x, y, cx, y);
 			while (dataPos < FDataListView.Items.Count && y + h <= e.MarginBounds.Bottom)
 			{
 				ListViewItem item = FDataListView.Items[dataPos];
 				cx = x;
 				for (int i = 0; i < w.Length && i < item.SubItems.Count; i++)
 				{
-					e.Graphics.DrawString(item.SubItems[i].Text, f, b, new RectangleF(cx, y, w[i] * scale, h));
-					cx += w[i] * scale;
+					if (w[i] == 0) continue;
+					e.Graphics.DrawString(item.SubItems[i].Text, f, b, new RectangleF(cx, y, w[i], h));
+					cx += w[i];
 				}
 				y += h;
 				dataPos++;
 			}
 			curr_page++;
 			e.HasMorePages = dataPos < FDataListView.Items.Count;
+		}
+
+		/// <summary>
+		/// 列の幅：画面で隠れている列（幅 0）は 0、ほかは見出しと値の一番長い文字列の幅と半文字の間隔（ページに入らなければ同じ割合で縮める）
+		/// </summary>
+		private float[] ColumnWidths(Graphics g, Font f, float pageWidth)
+		{
+			float[] w = new float[FDataListView.Columns.Count];
+			float total = 0;
+			for (int i = 0; i < w.Length; i++)
+			{
+				if (FDataListView.Columns[i].Width == 0) continue;
+				w[i] = g.MeasureString(FDataListView.Columns[i].Text, f).Width;
+				foreach (ListViewItem item in FDataListView.Items)
+					if (i < item.SubItems.Count) w[i] = Math.Max(w[i], g.MeasureString(item.SubItems[i].Text, f).Width);
+				w[i] += f.GetHeight(g) / 2;
+				total += w[i];
+			}
+			for (int i = 0; i < w.Length && total > pageWidth; i++)
+				w[i] = w[i] * pageWidth / total;
+			return w;
 		}
 	}
 }
