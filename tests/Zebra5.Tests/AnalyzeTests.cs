@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using FenroZa.com.Zebra5;
 using FenroZa.com.Zebra5.Analyze.Graph;
 using FenroZa.com.Zebra5.Analyze.Haichi;
 using FenroZa.com.Zebra5.Analyze.Haizokubetsu;
@@ -81,6 +82,7 @@ namespace Zebra5.Tests
 		[Fact]
 		public void AveragesPerDepartmentInYearsToOneDecimal()
 		{
+			using (FormMain main = new FormMain()) Ui.Call(main, "GetMeisyou");
 			using (FormHeikin f = new FormHeikin())
 			{
 				Ui.Click(f, "FormHeikin_Load");

@@ -107,6 +107,7 @@ namespace Zebra5.Tests
 				Assert.Equal(new List<string> { tag + "A", tag + "B" }, Start(f));
 
 				Ui.Get<ListView>(f, "listView1").Items.Clear();
+				AddCondition(f, "個人マスタ", "姓", "＝", tag, "ＡＮＤ");
 				AddCondition(f, "資格", "更新要", "＝", "○", "ＥＮＤ");
 				Assert.Equal(new List<string> { tag + "B" }, Start(f));
 
