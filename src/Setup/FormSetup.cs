@@ -749,10 +749,9 @@ namespace FenroZa.com.Zebra5.Setup
             // 登録対象テーブルのメインキーを取り出す
             // 最初にキー属性をカンマ区切りで全て取り出す
             string sql = "select table_no, name_e from info_table";
-            // 表の一覧を先に読み切ってから、表ごとにコマンドを実行する
-            DataTable tables = new DataTable();
-            new NpgsqlDataAdapter(sql, con).Fill(tables);
-            foreach (DataRow drTable in tables.Rows)
+            NpgsqlCommand tableSel = new NpgsqlCommand(sql, con);
+            DataTableReader drTable = ClassKojinData.ReadAll(tableSel);
+            while (drTable.Read())
             {
                 insert_sql = "create table " + drTable["name_e"] + " ( ";
                 key_fields = "";

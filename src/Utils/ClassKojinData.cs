@@ -374,10 +374,9 @@ namespace FenroZa.com.Zebra5.Utils
 		{
 			NpgsqlCommand cmd = new NpgsqlCommand("begin",FormMain.GlobalCon);
 			string sql = "select name_e from info_table";
-			// 表の一覧を先に読み切ってから削除する
-			DataTable tables = new DataTable();
-			new NpgsqlDataAdapter(sql,FormMain.GlobalCon).Fill(tables);
-			foreach(DataRow dr in tables.Rows)
+			cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
+			DataTableReader dr = ReadAll(cmd);
+			while(dr.Read())
 			{
 				try
 				{
