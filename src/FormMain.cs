@@ -919,7 +919,7 @@ namespace FenroZa.com.Zebra5
 		/// <summary>
 		/// バックアップの実行
 		/// </summary>
-		private void DoBackup(string out_file) 
+		private bool DoBackup(string out_file) 
 		{
 			makePasswdFile();
 			// Quotes are stripped from the host and the output path so each value stays one quoted
@@ -937,13 +937,20 @@ namespace FenroZa.com.Zebra5
 			{
 				pro.Start();
 				// This blocks the UI thread until pg_dump exits. The message is shown after the
-				// process ends.
+				// process ends, and tells whether pg_dump succeeded.
 				pro.WaitForExit();
+				if (pro.ExitCode != 0)
+				{
+					MessageBox.Show("バックアップに失敗しました");
+					return false;
+				}
 				MessageBox.Show("バックアップを取りました");
+				return true;
 			}
 			catch(Exception ex) 
 			{
 				MessageBox.Show("pg_dump の起動に失敗しました" + ex.Message);
+				return false;
 			}
 		}
 
@@ -984,15 +991,17 @@ namespace FenroZa.com.Zebra5
 					return;
 				}
 				Cursor cursor = this.Cursor;
+				bool done;
 				try 
 				{
-					DoBackup(saveFileDialog1.FileName);
+					done = DoBackup(saveFileDialog1.FileName);
 				}
 				finally 
 				{
 					this.Cursor = cursor;
 				}
-                ClassLog.Write(GlobalCon, FUser_id, Dns.GetHostName(), "バックアップ");
+				if (done)
+					ClassLog.Write(GlobalCon, FUser_id, Dns.GetHostName(), "バックアップ");
 			}
 		}
 

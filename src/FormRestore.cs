@@ -297,6 +297,7 @@ namespace FenroZa.com.Zebra5
             catch (NpgsqlException ee)
             {
                 MessageBox.Show(ee.Message + "管理者でのコマンドに失敗しました");
+                FormMain.DbConnect();
                 return;
             }
             finally
@@ -304,11 +305,12 @@ namespace FenroZa.com.Zebra5
                 con.Close();
             }
 
+            bool done = false;
             NpgsqlConnection new_con = new NpgsqlConnection("Server=" + hash_ini["DatabaseAddress"].ToString() + ";Port=5432;User Id=zebra5;Database=zebra5;Encoding=UTF8;Password=zebra01234;Pooling=False");
             try
             {
                 new_con.Open();
-                this.StartRestore(textBoxFile.Text);
+                done = this.StartRestore(textBoxFile.Text);
             }
             catch
             {
@@ -320,7 +322,8 @@ namespace FenroZa.com.Zebra5
             }
 
             FormMain.DbConnect();
-            ClassLog.Write(FormMain.GlobalCon, this.FUser_id, System.Net.Dns.GetHostName() , "リストア");
+            if (done)
+                ClassLog.Write(FormMain.GlobalCon, this.FUser_id, System.Net.Dns.GetHostName() , "リストア");
         }
 
 
@@ -328,7 +331,7 @@ namespace FenroZa.com.Zebra5
         /// リストアを開始する
         /// </summary>
         /// <param name="in_file">リストアファイル</param>
-        private void StartRestore(string in_file)
+        private bool StartRestore(string in_file)
         {
 			hash_ini = ClassUtils.GetIniFile();
 
@@ -346,7 +349,7 @@ namespace FenroZa.com.Zebra5
 				}
 				else
 				{
-					return;
+					return false;
 				}
 			}
             ClassUtils.SetIniFile(hash_ini); // 指定したフォルダを保存
@@ -354,14 +357,14 @@ namespace FenroZa.com.Zebra5
             if(File.Exists(hash_ini["pg_restore_path"].ToString())==false)
             {
                 MessageBox.Show("バックアップツールが見つかりません。");
-                return;
+                return false;
 
             }
             
             Cursor cr = this.Cursor;
 			try
 			{
-				this.DoRestore(in_file);
+				return this.DoRestore(in_file);
 			}
 			finally
 			{
@@ -375,7 +378,7 @@ namespace FenroZa.com.Zebra5
         /// リストアを実行する
         /// </summary>
         /// <param name="in_file">リストアファイル</param>
-        private void DoRestore(string in_file)
+        private bool DoRestore(string in_file)
         {
             string o;
             Process formMain;
@@ -393,13 +396,18 @@ namespace FenroZa.com.Zebra5
                 formMain.StandardInput.WriteLine("zebra01234");
                 formMain.StandardInput.Close();
                 formMain.WaitForExit();
+                if (formMain.ExitCode != 0)
+                {
+                    MessageBox.Show("リストアに失敗しました");
+                    return false;
+                }
                 MessageBox.Show("リストアしました");
-
+                return true;
             }
             catch
             {
                 MessageBox.Show("pg_restore の起動に失敗しました");
-                return;
+                return false;
             }
         }
     }

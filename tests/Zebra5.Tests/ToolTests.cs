@@ -98,27 +98,45 @@ namespace Zebra5.Tests
 			string dump = Path.GetTempFileName();
 			string exe = typeof(ToolTests).Assembly.Location;
 			File.Copy(Application.StartupPath + "/Zebra5.ini", Path.GetDirectoryName(exe) + "/Zebra5.ini", true);
-			System.Diagnostics.ProcessStartInfo backup = new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" " + dump);
-			backup.UseShellExecute = false;
-			using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(backup))
+			Func<string, int> backup = file =>
 			{
-				p.WaitForExit();
-				Assert.Equal(0, p.ExitCode);
-			}
+				System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" " + file);
+				info.UseShellExecute = false;
+				using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(info))
+				{
+					p.WaitForExit();
+					return p.ExitCode;
+				}
+			};
+			Assert.Equal(0, backup(dump));
 			Assert.True(new FileInfo(dump).Length > 1000);
+			// pg_dump cannot write there: the backup is reported as failed
+			Assert.Equal(1, backup("/nonexistent/zebra5.dump"));
 
 			Db.Exec("delete from kmaster where kojin_cd = :p0", tag + "2");
+			string bad = Path.GetTempFileName();
+			File.WriteAllText(bad, "no archive");
+			Assert.EndsWith("管理者でのコマンドに失敗しました", Restore(dump, "Wrong"));
+			Assert.Equal("リストアに失敗しました", Restore(bad, "VerySecret"));
+			Assert.Equal("リストアしました", Restore(dump, "VerySecret"));
+			Assert.Equal(2L, Db.Scalar("select count(*) from kmaster where kojin_cd like :p0", tag + "%"));
+		}
+
+		/// <summary>ツール > リストア with the administrator's password; the first message shown.</summary>
+		static string Restore(string file, string password)
+		{
 			using (FormRestore f = new FormRestore())
 			{
-				Ui.Get<TextBox>(f, "textBoxFile").Text = dump;
+				Ui.Get<TextBox>(f, "textBoxFile").Text = file;
 				Ui.Get<TextBox>(f, "textBoxDBAdminUID").Text = "postgres";
-				Ui.Get<TextBox>(f, "textBoxDBAdminPW").Text = "VerySecret";
+				Ui.Get<TextBox>(f, "textBoxDBAdminPW").Text = password;
 				Ui.Get<TextBox>(f, "textBoxDBAdminDB").Text = "postgres";
 				Ui.Messages.Clear();
 				Ui.CloseModals(() => Ui.Click(f, "buttonStart_Click"));
-				Assert.Equal(new[] { "リストアしました" }, Ui.Messages.ToArray());
 			}
-			Assert.Equal(2L, Db.Scalar("select count(*) from kmaster where kojin_cd like :p0", tag + "%"));
+			// the program is connected again, whatever the restore did
+			Assert.Equal(System.Data.ConnectionState.Open, FormMain.GlobalCon.State);
+			return Ui.Messages[0];
 		}
 	}
 }
