@@ -192,6 +192,19 @@ namespace Zebra5.Tests
 		}
 
 		[Fact]
+		public void DeletingAPersonLogsItsCode()
+		{
+			AddUser("1");
+			FormMain.User_id = user;
+			using (FormKojinDataMente f = KojinDataMenteTests.Open())
+			{
+				KojinDataMenteTests.AddPerson(f, user, "削除", "記録", true, "1980-01-01");
+				Ui.CloseModals(() => Ui.Click(f, "buttonDelete_Click"), dlg => { dlg.DialogResult = DialogResult.OK; return false; });
+			}
+			Assert.Equal(1L, Db.Scalar("select count(*) from user_log where koui = :p0", "KMaster : Delete at " + user));
+		}
+
+		[Fact]
 		public void LevelThreeUserSeesOnlyTheTablesTableLevelAllows()
 		{
 			AddUser("3");

@@ -38,15 +38,18 @@ namespace Zebra5.Tests
 				WriteFormula(f, 3, "個人マスタ.姓 個人マスタ.名");
 				Assert.Equal("個人マスタ.年齢 * 12 + 個人マスタ.年齢月", Db.Scalar("select shiki from keisanshiki where field_no = 33"));
 			}
+			// 既存の計算結果を削除して登録する deletes the results of the persons in the range only
+			Db.Exec("insert into kcalc (kojin_cd, eda, field3) values (:p0, 1, 'outside'), (:p1, 1, 'old')", tag + "3", tag + "1");
 			using (FormDoIt f = new FormDoIt())
 			{
 				Ui.CloseModals(() => f.Show());
 				Ui.Get<RadioButton>(f, "rbShitei").Checked = true;
 				Ui.Get<TextBox>(f, "tbFrom").Text = tag + "1";
 				Ui.Get<TextBox>(f, "tbTo").Text = tag + "2";
-				Ui.Get<RadioButton>(f, "rbAdd").Checked = true;
 				Ui.CloseModals(() => Ui.Click(f, "button1_Click"));
 			}
+			Assert.Equal("outside", Db.Scalar("select string_agg(field3, ',') from kcalc where kojin_cd = :p0", tag + "3"));
+			Assert.Equal(1L, Db.Scalar("select count(*) from kcalc where kojin_cd = :p0", tag + "1"));
 			Assert.Equal(483m, Db.Scalar("select field33 from kcalc where kojin_cd = :p0", tag + "1"));
 			Assert.Equal(311m, Db.Scalar("select field33 from kcalc where kojin_cd = :p0", tag + "2"));
 			Assert.Equal("鈴木花子", Db.Scalar("select field3 from kcalc where kojin_cd = :p0", tag + "2"));

@@ -190,12 +190,21 @@ namespace Zebra5.Tests
 			{
 				AddPerson(f, code, "配属", "太郎", true, "1980-01-01");
 				SelectTab(f, "TPKHaizoku");
-				Detail(f, "buttonAdd_Click", dlg =>
+				// a selection field without any name in meisyou_master gets no drop-down and is left out of the row
+				Db.Exec("update meisyou_master set table_no = -3 where table_no = 3 and field_no = 10");
+				try
 				{
-					Field(dlg, "hatsureibi").Text = "2020-04-01";
-					Choose(dlg, "0", honsya);
-					Choose(dlg, "1", eigyou);
-				});
+					Detail(f, "buttonAdd_Click", dlg =>
+					{
+						Field(dlg, "hatsureibi").Text = "2020-04-01";
+						Choose(dlg, "0", honsya);
+						Choose(dlg, "1", eigyou);
+					});
+				}
+				finally
+				{
+					Db.Exec("update meisyou_master set table_no = 3 where table_no = -3");
+				}
 				Assert.Equal(honsya + "/" + eigyou + "/-1", Db.Scalar("select haizoku1 || '/' || haizoku2 || '/' || haizoku3 from khaizoku where kojin_cd = :p0", code));
 
 				Ui.Get<ListView>(f, "myListView").Items[0].Selected = true;
@@ -267,6 +276,10 @@ namespace Zebra5.Tests
 						Assert.Equal(100, Math.Round(((float[])Ui.Call(preview, "ColumnWidths", g, font, 100f)).Sum()));
 					}
 				}
+				// 検索された人 with nobody found: 印刷 has nobody to print
+				Db.Exec("delete from kensaku_kekka where user_id = ''");
+				Ui.Get<RadioButton>(f, "RBKensaku").Checked = true;
+				Ui.Click(f, "button2_Click");
 			}
 		}
 	}

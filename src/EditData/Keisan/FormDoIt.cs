@@ -368,9 +368,11 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 		private void CalcLoop() {
 			//全塾性のループ
 			if (rbDel.Checked) {
-				//まず已存するものを削除
-				string sql = "delete from kcalc";
+				//まず計算する人の已存するものを削除
+				string sql = "delete from kcalc where kojin_cd = any(:kojin_cd)";
 				NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
+				cmd.Parameters.Add(new NpgsqlParameter("kojin_cd", NpgsqlDbType.Array | NpgsqlDbType.Varchar));
+				cmd.Parameters["kojin_cd"].Value = KojinArray.ToArray(typeof(string));
 				cmd.ExecuteNonQuery();
 			}
 			for (int i = 0; i < KojinArray.Count; i++) {

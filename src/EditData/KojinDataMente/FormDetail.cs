@@ -163,8 +163,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                     {
                         // A field that points at meisyou_master gets a drop-down only if
                         // meisyou_master holds entries for that field_no. Otherwise no input
-                        // control is created, but the column is still added to the SQL below, so
-                        // its parameter is never supplied.
+                        // control is created, and the column stays out of the SQL below.
                         if (ArrListMeisyou.IndexOf((Object)dr["field_no"]) > -1)
                         {
                             zComboBox zcb = new zComboBox();
@@ -263,10 +262,14 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                     }
                     // These three fragments are built in field_no order. The insert column list
                     // and the value placeholders stay aligned because the same name_e is appended
-                    // to both in the same step.
-                    this.sql_fld = this.sql_fld + "," + ((Object)dr["name_e"]).ToString();
-                    this.sql_val = this.sql_val + ",:" + ((Object)dr["name_e"]).ToString();
-                    this.sql_update = this.sql_update + "," + ((Object)dr["name_e"]).ToString() + " = :" + ((Object)dr["name_e"]).ToString();
+                    // to both in the same step. A field whose label is the last control has no
+                    // input control, and so no parameter.
+                    if (this.Controls[this.Controls.Count - 1] != lb)
+                    {
+                        this.sql_fld = this.sql_fld + "," + ((Object)dr["name_e"]).ToString();
+                        this.sql_val = this.sql_val + ",:" + ((Object)dr["name_e"]).ToString();
+                        this.sql_update = this.sql_update + "," + ((Object)dr["name_e"]).ToString() + " = :" + ((Object)dr["name_e"]).ToString();
+                    }
 
                     Y++;
                     MaxY = Math.Max(Y, MaxY);
@@ -312,7 +315,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                             }
                             if ((Object)this.Controls[j] is zComboBox)
                             {
-                                (this.Controls[j] as zComboBox).Selected_item_no = System.Convert.ToInt32(dr.GetValue(i));
+                                (this.Controls[j] as zComboBox).Selected_item_no = ClassUtils.Int32Val(dr.GetValue(i));
                                 break;
                             }
                             if ((Object)this.Controls[j] is zPanelYesNo)

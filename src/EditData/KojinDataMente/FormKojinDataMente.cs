@@ -1710,17 +1710,17 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 					MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
 				if (dr == DialogResult.OK)
 				{
-					// The deleted code is still in textBoxKojinCd for the log, because GetData
-					// below clears and refills it. Unless the deleted person was the last one, the
-					// log records the code of the person shown next.
-					ClassKojinData.DoDeleteAll(this.textBoxKojinCd.Text);
+					// The deleted code is kept for the log, because GetData below clears
+					// textBoxKojinCd and refills it with the person shown next.
+					string kojin_cd = this.textBoxKojinCd.Text;
+					ClassKojinData.DoDeleteAll(kojin_cd);
 					this.GetKojinList();
 					this.GetData();
 
 					ClassLog.Write(FormMain.GlobalCon, 
 						FormMain.User_id, 
 						Dns.GetHostName(), 
-						"KMaster : Delete at " + this.textBoxKojinCd.Text);
+						"KMaster : Delete at " + kojin_cd);
 
 				}
 			}
@@ -2100,7 +2100,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			using (FormPreviewPrint frm = new FormPreviewPrint())
 			{
 				frm.Table_no = Convert.ToInt32(tabControl1.SelectedTab.Tag);
-				// This assumes the list is not empty; FCurrPos is -1 when it is.
+				// With an empty list there is nobody to print.
+				if (FKojinList.Count == 0)
+					return;
 				Hashtable ht = (Hashtable)FKojinList[FCurrPos];
 				frm.Kojin_cd = ht["kojin_cd"].ToString();
 				frm.DataListView = myListView;
