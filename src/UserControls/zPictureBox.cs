@@ -231,8 +231,8 @@ namespace FenroZa.com.Zebra5.UserControls
 		}
 		
 		/// <summary>
-		/// Returns the index of the first item under (x,y), or -1. Items earlier in the list win
-		/// when shapes overlap, even though later items are drawn on top.
+		/// Returns the index of the first item of the shown print area under (x,y), or -1. Items
+		/// earlier in the list win when shapes overlap, even though later items are drawn on top.
 		/// </summary>
 		private int enterObject(float x,float y)
 		{
@@ -240,6 +240,7 @@ namespace FenroZa.com.Zebra5.UserControls
 			for (int i=0; i<FDataArray.Count; i++)
 			{
 				zDataRow dr=(zDataRow)FDataArray[i];
+				if (dr.Draw_area != this.FDraw_area) continue;
 				
 				if (dr.DataType==zDataRow.zPrintDataType.Data ||
 				    dr.DataType==zDataRow.zPrintDataType.Label ||
@@ -488,6 +489,9 @@ namespace FenroZa.com.Zebra5.UserControls
 									this.unmarkAllObject();
 								}
 								this.markObject(j);
+								// A drag from here draws the selection frame from the press point.
+								ptOriginal.X=e.X;
+								ptOriginal.Y=e.Y;
 							}
 							MovingIndex=j;
 						}
@@ -689,6 +693,7 @@ namespace FenroZa.com.Zebra5.UserControls
 					e.Y + Dist.Y, 
 					dr.DataRect.Width, 
 					dr.DataRect.Height);
+				this.FDataArrayChanged=true;
 				this.Parent.Refresh();
 			}
 			else if (this.FObjectMode=="resize")
@@ -710,6 +715,7 @@ namespace FenroZa.com.Zebra5.UserControls
 					(FDataArray[MovingIndex] as zDataRow).DataPoint1=ptOriginal;
 					(FDataArray[MovingIndex] as zDataRow).DataPoint2=new PointF(e.X,e.Y);
 				}
+				this.FDataArrayChanged=true;
 				this.Parent.Refresh();
 			}
 			else
@@ -761,7 +767,8 @@ namespace FenroZa.com.Zebra5.UserControls
 			
 			/// <summary>
 			/// The frame check needs both opposite corners inside the dragged area, so partly
-			/// covered items stay unselected. Selection is added to, and nothing is cleared here.
+			/// covered items stay unselected; items of other print areas are not shown and stay
+			/// unselected too. Selection is added to, and nothing is cleared here.
 			/// </summary>
 			void SelectInsideObject(Point pt0,Point pt1)
 			{
@@ -775,6 +782,7 @@ namespace FenroZa.com.Zebra5.UserControls
 					new PointF(pt0.X,pt1.Y)};
 				foreach (zDataRow dr in this.FDataArray)
 				{
+					if (dr.Draw_area != this.FDraw_area) continue;
 					if (dr.DataType==zDataRow.zPrintDataType.Line)
 					{
 						if (ClassUtils.IsInclude(pt,new PointF(dr.DataPoint1.X,dr.DataPoint1.Y)))

@@ -179,7 +179,16 @@ namespace FenroZa.com.Zebra5.UserControls
 				{
 					try
 					{
-						value = System.DateTime.Parse(this.textBox1.Text);
+						// In "wa" mode the text is read back in the era form SetValue writes.
+						Match wa = Regex.Match(this.textBox1.Text, "^([MTSHR])([0-9]+)-([0-9]+)-([0-9]+)$");
+						if(this.FKoyomi == "wa" && wa.Success)
+						{
+							value = new JapaneseCalendar().ToDateTime(System.Convert.ToInt32(wa.Groups[2].Value), System.Convert.ToInt32(wa.Groups[3].Value), System.Convert.ToInt32(wa.Groups[4].Value), 0, 0, 0, 0, "MTSHR".IndexOf(wa.Groups[1].Value) + 1);
+						}
+						else
+						{
+							value = System.DateTime.Parse(this.textBox1.Text);
+						}
 					}
 					catch
 					{
@@ -190,8 +199,15 @@ namespace FenroZa.com.Zebra5.UserControls
 				}
 				else if(this.FType == typeof(decimal))
 				{
-					// Keeps only minus signs and digits and joins the matches, so currency text
-					// written by SetValue reads back as a number; "¥1,234" becomes 1234.
+					// Currency text written by SetValue reads back with its decimal point and
+					// sign, "($12.34)" as -12.34.
+					decimal d;
+					if(System.Decimal.TryParse(this.textBox1.Text, NumberStyles.Currency, null, out d))
+					{
+						return d;
+					}
+					// Other text keeps only minus signs and digits and joins the matches;
+					// "1,234円" becomes 1234.
 					Regex ex = new Regex("-*[0-9]*");
 
 					MatchCollection mc;
@@ -241,12 +257,12 @@ namespace FenroZa.com.Zebra5.UserControls
 			{
 				if(this.FValue.GetType() == typeof(System.DateTime))
 				{
-					// In "wa" mode eras 1 to 4 get the letters M, T, S and H, and any other era
-					// leaves the letter empty so only the era year shows. 1990-04-01 shows as
-					// "H2-04-01".
+					// In "wa" mode eras 1 to 5 get the letters M, T, S, H and R. 1990-04-01 shows
+					// as "H2-04-01". A date before the first era, such as the empty-date marker,
+					// shows in the Western form.
 					JapaneseCalendar jp = new JapaneseCalendar();
 					string c = "";
-					if(this.FKoyomi == "wa")
+					if(this.FKoyomi == "wa" && System.Convert.ToDateTime(this.FValue) >= jp.MinSupportedDateTime)
 					{
 						if(jp.GetEra(System.Convert.ToDateTime(this.FValue))==1)
 						{
@@ -263,6 +279,10 @@ namespace FenroZa.com.Zebra5.UserControls
 						else if(jp.GetEra(System.Convert.ToDateTime(this.FValue))==4)
 						{
 							c = "H";
+						}
+						else if(jp.GetEra(System.Convert.ToDateTime(this.FValue))==5)
+						{
+							c = "R";
 						}
 						
 						// The letter is quoted so the format treats it as literal text; unquoted,

@@ -75,6 +75,10 @@ namespace FenroZa.com.Zebra5.Utils
 					ARLstmp.RemoveAt(ARLstmp.Count-1);
 				}
 
+				// "=" closes the expression: it has emptied the stack above and is not an operand
+				// or operator itself.
+				if(inT == "=") 
+					continue;
 				if(inT != ")") 
 					ARLstmp.Add(inT);
 				else 

@@ -129,6 +129,39 @@ namespace Zebra5.Tests
 		}
 
 		[Fact]
+		public void MouseSelectsFramesAndMovesOnlyItemsOfTheShownArea()
+		{
+			int no = DesignCard("マウス" + Guid.NewGuid().ToString("N").Substring(0, 6));
+			using (FormFreeDesign f = Reopen(no))
+			{
+				zPictureBox pb = Ui.Get<zPictureBox>(f, "zPBData");
+				Func<int> selected = () => { int n = 0; foreach (zDataRow d in pb.DataArray) if (d.Selected) n++; return n; };
+				// the header area shows none of the card's items: a click or a frame there selects nothing
+				Ui.Call(f, "PBImgOverView_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, Ui.Get<Rectangle>(f, "HeaderRect").X + 2, Ui.Get<Rectangle>(f, "HeaderRect").Y + 2, 0));
+				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
+				Mouse(pb, "zPictureBox_MouseUp", 12, 62);
+				Mouse(pb, "zPictureBox_FMouseDown", 1, 1);
+				Mouse(pb, "zPictureBox_MouseMove", 400, 400);
+				Mouse(pb, "zPictureBox_MouseUp", 400, 400);
+				Assert.Equal(0, selected());
+
+				// in the data area a press on the label selects it; dragging on frames from the press point
+				Ui.Call(f, "PBImgOverView_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, Ui.Get<Rectangle>(f, "DataRect").X + 2, Ui.Get<Rectangle>(f, "DataRect").Y + 2, 0));
+				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
+				Mouse(pb, "zPictureBox_MouseMove", 400, 400);
+				Mouse(pb, "zPictureBox_MouseUp", 400, 400);
+				Assert.Equal(1, selected());
+				Assert.False(pb.DataArrayChanged);
+
+				// a second press on it moves it, which is a change to save
+				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
+				Mouse(pb, "zPictureBox_MouseMove", 32, 82);
+				Mouse(pb, "zPictureBox_MouseUp", 32, 82);
+				Assert.True(pb.DataArrayChanged);
+			}
+		}
+
+		[Fact]
 		public void ExportThenImportGivesAnEqualLayoutUnderANewNumberAndDeleteRemovesIt()
 		{
 			string name = "輸出" + Guid.NewGuid().ToString("N").Substring(0, 6);
