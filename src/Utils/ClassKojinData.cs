@@ -92,6 +92,11 @@ namespace FenroZa.com.Zebra5.Utils
 					c = "H";
 					d = "平成";
 				}
+				else if(jp.GetEra(tmp_dt)==5)
+				{
+					c = "R";
+					d = "令和";
+				}
 				
 				if(format == "JapaneseCalendar年MM月dd日")
 				{
@@ -373,6 +378,7 @@ namespace FenroZa.com.Zebra5.Utils
 		public static void DoDeleteAll(string kojin_cd)
 		{
 			NpgsqlCommand cmd = new NpgsqlCommand("begin",FormMain.GlobalCon);
+			cmd.ExecuteNonQuery();
 			string sql = "select name_e from info_table";
 			cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
 			DataTableReader dr = ReadAll(cmd);
@@ -388,10 +394,14 @@ namespace FenroZa.com.Zebra5.Utils
 				}
 				catch
 				{
+					// Nothing of the person is deleted, and the caller sees the error.
 					cmd = new NpgsqlCommand("rollback",FormMain.GlobalCon);
+					cmd.ExecuteNonQuery();
+					throw;
 				}
 			}
 			cmd = new NpgsqlCommand("end",FormMain.GlobalCon);
+			cmd.ExecuteNonQuery();
 		}
 		public static bool UseTable(int table_no)
 		{

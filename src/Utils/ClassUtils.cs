@@ -45,13 +45,15 @@ namespace FenroZa.com.Zebra5.Utils
 				using (StreamReader sr = new StreamReader(Application.StartupPath + @"\Zebra5.ini")) 
 				{
 					//文字列は"="を含まないことが必要
+					//"="のない行は読み飛ばし、同じキーは後の行の値になる
 					string[] sarr = null;
 					string s;
 
 					while ((s = sr.ReadLine()) != null) 
 					{
 						sarr = s.Split('=');
-						inihash.Add(sarr[0], sarr[1]);
+						if (sarr.Length < 2) continue;
+						inihash[sarr[0]] = sarr[1];
 					}
 				}
 			}
@@ -378,6 +380,7 @@ namespace FenroZa.com.Zebra5.Utils
 			{
 				Font fo = new Font(fontname,i);
 				SizeF sf2 = e.Graphics.MeasureString(draw_string, fo);
+				fo.Dispose();
 				if (sf2.Width < width)
 				{
 					f = i;

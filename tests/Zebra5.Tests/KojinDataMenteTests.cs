@@ -233,6 +233,17 @@ namespace Zebra5.Tests
 			{
 				AddPerson(f, code, "削除", "対象", true, "1980-01-01");
 				Db.Exec("insert into kaddr (kojin_cd, eda, jyusyo) values (:p0, 1, '東京')", code);
+				// a table that cannot be deleted from: the error shows and nothing of the person is deleted
+				Db.Exec("insert into info_table (table_no, name_e, name_j, use) values (99, 'knone', '', false)");
+				try
+				{
+					Assert.ThrowsAny<Npgsql.PostgresException>(() => Ui.CloseModals(() => Ui.Click(f, "buttonDelete_Click"), dlg => { dlg.DialogResult = DialogResult.OK; return false; }));
+				}
+				finally
+				{
+					Db.Exec("delete from info_table where table_no = 99");
+				}
+				Assert.Equal(1L, Db.Scalar("select count(*) from kaddr where kojin_cd = :p0", code));
 				Ui.CloseModals(() => Ui.Click(f, "buttonDelete_Click"), dlg => { dlg.DialogResult = DialogResult.OK; return false; });
 			}
 			Assert.Equal(0L, Db.Scalar("select count(*) from kmaster where kojin_cd = :p0", code));
