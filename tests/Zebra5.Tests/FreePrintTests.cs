@@ -108,7 +108,10 @@ namespace Zebra5.Tests
 		[Fact]
 		public void PageRangePrintsOnlyTheChosenPages()
 		{
+			// the header shows the name of the page's first person
+			Db.Exec("insert into print_meisai (print_design_no, data_row_no, data_type, table_no, field_no, format, data_string, data_rect_x, data_rect_y, data_rect_width, data_rect_height, data_font_name, data_font_size, data_color, data_line_width, data_line_type, data_point_x1, data_point_y1, data_point_x2, data_point_y2, selected, rireki, draw_area, orderby, resizable) values (:p0, 2, 0, 1, 2, '', '個人マスタ.姓', 10, 10, 280, 60, 'IPAGothic', 40, 'Black', 1, 'Solid', 0, 0, 0, 0, false, 'all', 'header', 0, false)", design);
 			ArrayList order;
+			Bitmap all = new Bitmap(Print((p, doc) => { }, out order)[1].Image);
 			PreviewPageInfo[] pages = Print((p, doc) =>
 			{
 				doc.PrinterSettings.PrintRange = PrintRange.SomePages;
@@ -119,6 +122,22 @@ namespace Zebra5.Tests
 			Bitmap page = new Bitmap(pages[0].Image);
 			Assert.True(Ink(page, 110, 210));
 			Assert.False(Ink(page, 410, 210));
+			Assert.True(Ink(page, 110, 110));
+			for (int x = 0; x < page.Width; x += 2)
+				for (int y = 0; y < page.Height / 6; y += 2)
+					Assert.Equal(all.GetPixel(x, y), page.GetPixel(x, y));
+		}
+
+		[Fact]
+		public void EraFormatsPrintTheEraNameOrLetter()
+		{
+			int birthday = (int)Db.Scalar("select field_no from info_field where table_no = 1 and name_e = 'birthday'");
+			using (FormPreviewFreePrint p = new FormPreviewFreePrint())
+			{
+				Assert.Equal("H2/04/01", Ui.Call(p, "myFormat", 1, birthday, new DateTime(1990, 4, 1).ToString(), "JapaneseCalendar/MM/dd"));
+				Assert.Equal("M45/07/01", Ui.Call(p, "myFormat", 1, birthday, new DateTime(1912, 7, 1).ToString(), "JapaneseCalendar/MM/dd"));
+				Assert.Equal("令和2年05月01日", Ui.Call(p, "myFormat", 1, birthday, new DateTime(2020, 5, 1).ToString(), "JapaneseCalendar年MM月dd日"));
+			}
 		}
 	}
 }

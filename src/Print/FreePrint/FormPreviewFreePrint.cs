@@ -154,9 +154,8 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 			if (field_type == "date")
 			{
 				DateTime d = ClassUtils.DateTimeVal(in_string);
-				// Only these four format strings are treated as era formats. Eras 1 to 4 give
-				// Meiji to Heisei; any other era leaves the prefix empty, so only the bare era
-				// year is printed.
+				// Only these four format strings are treated as era formats. Eras 1 to 5 give
+				// Meiji to Reiwa.
 				if (f_string == "JapaneseCalendar年MM月dd日" ||
 					f_string == "JapaneseCalendar/MM/dd")
 				{
@@ -185,6 +184,11 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 							jchar = "H";
 							gename = "平成";
 						}
+						else if (j_cal.GetEra(d) == 5)
+						{
+							jchar = "R";
+							gename = "令和";
+						}
 				
 						if (f_string == "JapaneseCalendar年MM月dd日")
 						{
@@ -194,7 +198,8 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 						}
 						else
 						{
-							OutText = d.ToString(jchar + j_cal.GetYear(d) + "/MM/dd");
+							// The letter is quoted so that M and H are not read as month and hour.
+							OutText = d.ToString("'" + jchar + "'" + j_cal.GetYear(d) + "/MM/dd");
 						}
 					}
 					catch
@@ -378,8 +383,25 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 		{
 			int i = 0;
 
+			//指定ページまでのデータを読み飛ばす
+			if (FKojinList != null && e.PageSettings.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
+			{
+				while (curr_page < e.PageSettings.PrinterSettings.FromPage)
+				{
+					// Pages before FromPage are skipped by advancing dataPos by personPpage
+					// per page, without drawing anything.
+					while (i < personPpage && dataPos < FKojinList.Count)
+					{
+						i++;
+						dataPos++;
+					}
+					curr_page++;
+					i = 0;
+				}
+			}
+
 			// The header and footer are drawn before the data loop. Any field they show therefore
-			// comes from the person at the current dataPos.
+			// comes from the first person of the page.
 			DrawHeader(e);
 			DrawFooter(e);
 
@@ -388,19 +410,6 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 				//ページ印刷範囲チェック
 				if (e.PageSettings.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
 				{
-					//指定ページまでのデータを読み飛ばす
-					while (curr_page < e.PageSettings.PrinterSettings.FromPage)
-					{
-						// Pages before FromPage are skipped by advancing dataPos by personPpage
-						// per page, without drawing anything.
-						while (i < personPpage && dataPos < FKojinList.Count)
-						{
-							i++;
-							dataPos++;
-						}
-						curr_page++;
-						i = 0;
-					}
 					//指定ページからの印刷
 					while (i < personPpage && dataPos < FKojinList.Count)
 					{
