@@ -158,23 +158,28 @@ namespace Zebra5.Tests
 			}
 			Assert.Equal(true, Db.Scalar("select share from kensaku_master where kensaku_no = :p0 and kensaku_mei = :p1", no, "女性" + tag));
 
-			Func<Form, bool> choose = dlg =>
+			Func<int, Func<Form, bool>> choose = n => dlg =>
 			{
 				if (!(dlg is FormJyoukenOpen)) return false;
 				foreach (ListViewItem i in Ui.Get<ListView>(dlg, "listView1").Items)
-					i.Selected = (int)i.Tag == no;
+					i.Selected = (int)i.Tag == n;
 				Ui.Click(dlg, "buttonOK_Click");
 				return true;
 			};
 			using (FormSettei f = Open())
 			{
-				Ui.CloseModals(() => Ui.Click(f, "menuItem6_Click"), choose);
+				Ui.CloseModals(() => Ui.Click(f, "menuItem6_Click"), choose(no));
 				ListView list = Ui.Get<ListView>(f, "listView1");
 				Assert.Equal(2, list.Items.Count);
 				Assert.Equal("女性", list.Items[0].SubItems[3].Text);
 				Assert.Equal(found, Start(f));
 
-				Ui.CloseModals(() => Ui.Click(f, "menuItem7_Click"), choose);
+				// deleting another set leaves this one open; deleting this one closes it
+				int other = Convert.ToInt32(Db.Scalar("insert into kensaku_master (kensaku_mei, user_id, share) values (:p0, '', true) returning kensaku_no", "別" + tag));
+				Ui.CloseModals(() => Ui.Click(f, "menuItem7_Click"), choose(other));
+				Assert.Equal(no, Ui.Get<int>(f, "FKensaku_no"));
+				Ui.CloseModals(() => Ui.Click(f, "menuItem7_Click"), choose(no));
+				Assert.Equal(0, Ui.Get<int>(f, "FKensaku_no"));
 			}
 			Assert.Equal(0L, Db.Scalar("select count(*) from kensaku_master where kensaku_no = :p0", no));
 			Assert.Equal(0L, Db.Scalar("select count(*) from kensaku_meisai where kensaku_no = :p0", no));

@@ -655,12 +655,12 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
                 }
                 else if (listView1.Items[i].SubItems[2].Text == "含む")
                 {
-                    sg = " like ";
+                    sg = "::text like ";
                     strKugiri = "%";
                 }
                 else if (listView1.Items[i].SubItems[2].Text == "含まない")
                 {
-                    sg = " not like ";
+                    sg = "::text not like ";
                     strKugiri = "%";
                 }
 
@@ -712,6 +712,14 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             }
             else
             {
+                for (int i = 0; i < listView1.Items.Count - 1; i++)
+                {
+                    if (listView1.Items[i].SubItems[4].Text == "ＥＮＤ")
+                    {
+                        MessageBox.Show("条件式の途中にＥＮＤがあります");
+                        return false;
+                    }
+                }
                 return true;
             }
         }
@@ -954,8 +962,11 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
                 frm.Mode = "delete";
                 if (frm.ShowDialog() == DialogResult.OK)
                 {
+                    // The open set stays open, unless it is the one deleted.
+                    int open_no = FKensaku_no;
                     FKensaku_no = frm.Kensaku_no;
                     JyoukenDelete();
+                    FKensaku_no = open_no == frm.Kensaku_no ? 0 : open_no;
                 }
             }
         }
