@@ -124,7 +124,23 @@ namespace Zebra5.Tests
 					Assert.Contains("|Label|0|0|社員証|", before);
 					Assert.Contains("|Image|1|18|顔写真|", before);
 					Assert.Contains("|Line|", before);
+
+					// 名前を付けて保存, then 保存: the second save updates the copy, not the layout opened
+					string copy = name + "写";
+					Ui.CloseModals(() => Ui.Click(g, "menuItem6_Click"), dlg =>
+					{
+						if (!(dlg is FormSaveDialog)) return false;
+						Ui.Get<TextBox>(dlg, "textBox1").Text = copy;
+						Ui.Press(dlg, "ＯＫ");
+						return true;
+					});
+					Ui.CloseModals(() => Ui.Click(g, "menuItem3_Click"));
+					Assert.Equal(Db.Scalar("select max(print_design_no) from print_design where print_design_name = :p0", copy), Ui.Get<int>(g, "FPrint_design_no"));
 				}
+				// a layout on a paper this printer lacks opens on the current paper
+				int odd = Convert.ToInt32(Db.Scalar("insert into print_design (print_design_name, user_id, paper_kind, landscape, margin_top, margin_bottom, margin_left, margin_right, header_height, footer_height, data_width, data_height) values (:p0, '', 'NoSuchPaper', false, 100, 100, 100, 100, 100, 100, 300, 200) returning print_design_no", name + "紙"));
+				using (FormFreeDesign g = Reopen(odd))
+					Assert.Equal("A4", Ui.Get<System.Drawing.Printing.PageSettings>(g, "pageSettings").PaperSize.PaperName);
 			}
 		}
 
@@ -212,6 +228,42 @@ namespace Zebra5.Tests
 				using (Graphics g = f.CreateGraphics()) Ui.Call(f, "RedrawPBImgOverView", g);
 				Assert.Equal((ps.PaperSize.Height - 150) / 5, Ui.Get<Rectangle>(f, "HeaderRect").Width);
 				Assert.Equal((ps.PaperSize.Width - 150 - 100) / 5, Ui.Get<Rectangle>(f, "FooterRect").Y);
+
+				// turning the paper lists its papers once; a margin that is no number is refused
+				ComboBox papers = Ui.Get<ComboBox>(f, "comboPaperSize");
+				int count = papers.Items.Count;
+				Ui.Get<RadioButton>(f, "RBPortrait").PerformClick();
+				Ui.Get<RadioButton>(f, "RBLandscape").PerformClick();
+				Assert.Equal(count, papers.Items.Count);
+				Ui.Get<TextBox>(f, "textBoxMTop").Text = "x";
+				Ui.Messages.Clear();
+				Ui.CloseModals(() => Ui.Call(f, "textBoxMTop_KeyDown", f, new KeyEventArgs(Keys.Enter)));
+				Assert.Equal(new[] { "数値を入力してください" }, Ui.Messages.ToArray());
+			}
+		}
+
+		[Fact]
+		public void ClosingWithChangesStaysOpenWhenTheSaveIsCancelled()
+		{
+			using (FormFreeDesign f = Open())
+			{
+				zPictureBox pb = Ui.Get<zPictureBox>(f, "zPBData");
+				Place(pb, zMouseMode.Label, 10, 60, dlg =>
+				{
+					if (!(dlg is FormEditLabel)) return false;
+					((FormEditLabel)dlg).Label = "未保存";
+					Ui.Press(dlg, "ＯＫ");
+					return true;
+				});
+				System.ComponentModel.CancelEventArgs closing = new System.ComponentModel.CancelEventArgs();
+				// 保存しますか？ はい, then キャンセル in the name dialog
+				Ui.CloseModals(() => Ui.Call(f, "FormFreeDesign_Closing", f, closing), dlg =>
+				{
+					if (!(dlg is FormSaveDialog)) dlg.DialogResult = DialogResult.Yes;
+					return false;
+				});
+				Assert.True(closing.Cancel);
+				pb.DataArrayChanged = false;
 			}
 		}
 

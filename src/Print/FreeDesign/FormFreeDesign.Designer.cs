@@ -843,7 +843,10 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			this.comboPaperSize.DisplayMember = "PaperName";
 			for(int i=0; i<(this.printDocument.PrinterSettings.PaperSizes.Count); i++) {
 				PaperSize ps = this.printDocument.PrinterSettings.PaperSizes[i];
-				this.comboPaperSize.Items.Add(ps);
+				// The printer's papers are listed once; later calls only select the current one.
+				if(i >= this.comboPaperSize.Items.Count) {
+					this.comboPaperSize.Items.Add(ps);
+				}
 				if (ps.PaperName == this.pageSettings.PaperSize.PaperName) {
 					defIndex = i;
 				}
@@ -869,14 +872,19 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 		private void textBoxMTop_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if(e.KeyCode == Keys.Enter) {
-				this.pageSettings.Margins.Top = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMTop.Text)));
-				this.pageSettings.Margins.Bottom = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMBottom.Text)));
-				this.pageSettings.Margins.Left = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMLeft.Text)));
-				this.pageSettings.Margins.Right = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMRight.Text)));
-				this.HeaderHeight = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxHeaderH.Text));
-				this.FooterHeight = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxFooterH.Text));
-				this.DataWidth = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxDataW.Text));
-				this.DataHeight = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxDataH.Text));
+				try {
+					this.pageSettings.Margins.Top = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMTop.Text)));
+					this.pageSettings.Margins.Bottom = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMBottom.Text)));
+					this.pageSettings.Margins.Left = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMLeft.Text)));
+					this.pageSettings.Margins.Right = (int)(ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxMRight.Text)));
+					this.HeaderHeight = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxHeaderH.Text));
+					this.FooterHeight = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxFooterH.Text));
+					this.DataWidth = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxDataW.Text));
+					this.DataHeight = (int)ClassUtils.mm2Paper(Convert.ToDouble(this.textBoxDataH.Text));
+				}
+				catch (FormatException) {
+					MessageBox.Show("数値を入力してください");
+				}
 				this.RedrawPBImgOverView(this.PBImgOverView.CreateGraphics());
 			}
 		}
@@ -983,6 +991,8 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			cmInsert = new NpgsqlCommand(strSQL,FormMain.GlobalCon);
 			int newnum = Convert.ToInt32(cmInsert.ExecuteScalar());
 			InsertMeisai(newnum);
+			// Later saves update the layout saved here.
+			this.FPrint_design_no = newnum;
 			System.Windows.Forms.MessageBox.Show("保存されました");
 			this.zPBData.DataArrayChanged = false;
 		}
@@ -1237,11 +1247,15 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 			System.Data.DataTableReader npdr = ClassKojinData.ReadAll(nc);
 			while(npdr.Read()) {
 				this.textBoxPrint_design_name.Text = npdr["print_design_name"].ToString();
-				PaperSize ps = null;
+				// このプリンタにない用紙なら今の用紙のまま
+				PaperSize ps = this.pageSettings.PaperSize;
 				for(int i=0; i<(this.printDocument.PrinterSettings.PaperSizes.Count); i++) {
-					ps = this.printDocument.PrinterSettings.PaperSizes[i];
+					PaperSize p = this.printDocument.PrinterSettings.PaperSizes[i];
 					// Mono は一覧の用紙の Kind をほとんど Custom にするので、名前でも探す
-					if(ps.Kind.ToString() == npdr["paper_kind"].ToString() || ps.PaperName == npdr["paper_kind"].ToString()) break;
+					if(p.Kind.ToString() == npdr["paper_kind"].ToString() || p.PaperName == npdr["paper_kind"].ToString()) {
+						ps = p;
+						break;
+					}
 				}
 				this.pageSettings.PaperSize = ps;
 				this.pageSettings.Margins.Top = Convert.ToInt32(npdr["margin_top"]);
@@ -1656,6 +1670,8 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 							} else {
 								if (fsd.ShowDialog() == DialogResult.OK) {
 									SaveInsert(fsd.PrintDesignName);
+								} else {
+									e.Cancel = true;
 								}
 							}
 						}
