@@ -126,7 +126,7 @@ namespace Zebra5.Tests
 	}
 
 	/// <summary>
-	/// The full edition: this test's database gets the kfree1 row while each test runs.
+	/// The full edition: this test's database gets the kfree1 row, and its table, while each test runs.
 	/// </summary>
 	public class FullEditionTests : IDisposable
 	{
@@ -136,11 +136,13 @@ namespace Zebra5.Tests
 		{
 			Db.Ensure();
 			Db.Exec("insert into info_table (table_no, name_e, name_j, use) values (14, 'kfree1', '', false)");
+			Db.Exec("create table if not exists kfree1 (kojin_cd varchar, eda integer)");
 		}
 
 		public void Dispose()
 		{
 			Db.Exec("delete from info_table where table_no = 14");
+			Db.Exec("drop table kfree1");
 			Db.Exec("delete from curr_user");
 			FormMain.User_id = "";
 		}
