@@ -35,12 +35,18 @@ namespace Zebra5.Tests
 			Ui.CloseModals(() => Mouse(pb, "zPictureBox_FMouseDown", x, y), answer);
 		}
 
+		/// <summary>A press inside that area of the overview, which shows the area for editing.</summary>
+		static void ShowArea(FormFreeDesign f, string rect)
+		{
+			Ui.Call(f, "PBImgOverView_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, Ui.Get<Rectangle>(f, rect).X + 2, Ui.Get<Rectangle>(f, rect).Y + 2, 0));
+		}
+
 		/// <summary>A card with a name field, a label, a line and the face photo in the data area.</summary>
 		public static int DesignCard(string name)
 		{
 			using (FormFreeDesign f = Open())
 			{
-				Ui.Call(f, "PBImgOverView_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, Ui.Get<Rectangle>(f, "DataRect").X + 2, Ui.Get<Rectangle>(f, "DataRect").Y + 2, 0));
+				ShowArea(f, "DataRect");
 				zPictureBox pb = Ui.Get<zPictureBox>(f, "zPBData");
 				Assert.Equal("data", pb.Draw_area);
 				Place(pb, zMouseMode.Data, 10, 10, dlg =>
@@ -153,7 +159,7 @@ namespace Zebra5.Tests
 				zPictureBox pb = Ui.Get<zPictureBox>(f, "zPBData");
 				Func<int> selected = () => { int n = 0; foreach (zDataRow d in pb.DataArray) if (d.Selected) n++; return n; };
 				// the header area shows none of the card's items: a click or a frame there selects nothing
-				Ui.Call(f, "PBImgOverView_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, Ui.Get<Rectangle>(f, "HeaderRect").X + 2, Ui.Get<Rectangle>(f, "HeaderRect").Y + 2, 0));
+				ShowArea(f, "HeaderRect");
 				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
 				Mouse(pb, "zPictureBox_MouseUp", 12, 62);
 				Mouse(pb, "zPictureBox_FMouseDown", 1, 1);
@@ -162,7 +168,7 @@ namespace Zebra5.Tests
 				Assert.Equal(0, selected());
 
 				// in the data area a press on the label selects it; dragging on frames from the press point
-				Ui.Call(f, "PBImgOverView_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, Ui.Get<Rectangle>(f, "DataRect").X + 2, Ui.Get<Rectangle>(f, "DataRect").Y + 2, 0));
+				ShowArea(f, "DataRect");
 				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
 				Mouse(pb, "zPictureBox_MouseMove", 400, 400);
 				Mouse(pb, "zPictureBox_MouseUp", 400, 400);
