@@ -555,8 +555,8 @@ namespace FenroZa.com.Zebra5
 			cmd.Parameters.Add(new NpgsqlParameter("login_computer", DbType.String) );
 			cmd.Parameters["login_computer"].Value = Dns.GetHostName();
             // count(*) returns a bigint, so the value is converted through its string form.
-            int num = Convert.ToInt32(cmd.ExecuteScalar().ToString());
-            if (num > 0 && !ClassKojinData.IsGentei())             
+            int count = Convert.ToInt32(cmd.ExecuteScalar().ToString());
+            if (count > 0 && !ClassKojinData.IsGentei())             
 			{
                 MessageBox.Show("プログラムの二重起動はできません。");
 				return;

@@ -255,8 +255,7 @@ namespace FenroZa.com.Zebra5
                 MessageBox.Show("バックアップファイルが見つかりませんでした。");
                 return;
             }
-            Hashtable hash_ini = new Hashtable();
-            hash_ini= ClassUtils.GetIniFile();
+            Hashtable hash_ini = ClassUtils.GetIniFile();
 
             // データベースへのコネクションを解放
             FormMain.DisConnect();
@@ -380,23 +379,21 @@ namespace FenroZa.com.Zebra5
         /// <param name="in_file">リストアファイル</param>
         private bool DoRestore(string in_file)
         {
-            string o;
-            Process formMain;
-            o = "cmd.exe /C " + ClassUtils.Long2Short(hash_ini["pg_restore_path"].ToString()) + " -i -h \"" + hash_ini["DatabaseAddress"].ToString() + "\" -U zebra5 -d zebra5 \"" + ClassUtils.Long2Short(in_file) + "\" -W ";
+            string command = "cmd.exe /C " + ClassUtils.Long2Short(hash_ini["pg_restore_path"].ToString()) + " -i -h \"" + hash_ini["DatabaseAddress"].ToString() + "\" -U zebra5 -d zebra5 \"" + ClassUtils.Long2Short(in_file) + "\" -W ";
 
-            formMain = new Process();
-            formMain.StartInfo.FileName = "cmd.exe";
-            formMain.StartInfo.RedirectStandardInput =true;
-            formMain.StartInfo.RedirectStandardOutput =true;
-            formMain.StartInfo.UseShellExecute =false;
+            Process pro = new Process();
+            pro.StartInfo.FileName = "cmd.exe";
+            pro.StartInfo.RedirectStandardInput =true;
+            pro.StartInfo.RedirectStandardOutput =true;
+            pro.StartInfo.UseShellExecute =false;
             try
             {
-                formMain.Start();
-                formMain.StandardInput.WriteLine(o);
-                formMain.StandardInput.WriteLine("zebra01234");
-                formMain.StandardInput.Close();
-                formMain.WaitForExit();
-                if (formMain.ExitCode != 0)
+                pro.Start();
+                pro.StandardInput.WriteLine(command);
+                pro.StandardInput.WriteLine("zebra01234");
+                pro.StandardInput.Close();
+                pro.WaitForExit();
+                if (pro.ExitCode != 0)
                 {
                     MessageBox.Show("リストアに失敗しました");
                     return false;

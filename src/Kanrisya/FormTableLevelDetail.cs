@@ -267,11 +267,11 @@ namespace FenroZa.com.Zebra5.Kanrisya
 			GetData();
 		}
 		private void GetData(){
-			string QueryString = "select * from info_table where table_no = :table_no";
-			Npgsql.NpgsqlCommand Myq = new Npgsql.NpgsqlCommand(QueryString,FormMain.GlobalCon);
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("table_no", System.Data.DbType.Int32));
-			Myq.Parameters["table_no"].Value = FTable_no;
-			System.Data.DataTableReader dr = FenroZa.com.Zebra5.Utils.ClassKojinData.ReadAll(Myq);
+			string sql = "select * from info_table where table_no = :table_no";
+			Npgsql.NpgsqlCommand cmd = new Npgsql.NpgsqlCommand(sql,FormMain.GlobalCon);
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("table_no", System.Data.DbType.Int32));
+			cmd.Parameters["table_no"].Value = FTable_no;
+			System.Data.DataTableReader dr = FenroZa.com.Zebra5.Utils.ClassKojinData.ReadAll(cmd);
 			// If no row matches, the controls keep their designer values: the text box shows
 			// "textBox1" and every box is unchecked. If several rows match, the last one read
 			// wins.
@@ -299,29 +299,29 @@ namespace FenroZa.com.Zebra5.Kanrisya
 		private void SetData(){
 			// Only the eight permission columns are written. The table name is shown read-only and
 			// is never saved back.
-			string QueryString = "update info_table set level_2_r = :level_2_r, level_2_w = :level_2_w, level_3_r = :level_3_r, level_3_w = :level_3_w, level_4_r = :level_4_r, level_4_w = :level_4_w, level_5_r = :level_5_r, level_5_w = :level_5_w where table_no = :table_no ";
+			string sql = "update info_table set level_2_r = :level_2_r, level_2_w = :level_2_w, level_3_r = :level_3_r, level_3_w = :level_3_w, level_4_r = :level_4_r, level_4_w = :level_4_w, level_5_r = :level_5_r, level_5_w = :level_5_w where table_no = :table_no ";
 
-			Npgsql.NpgsqlCommand Myq = new Npgsql.NpgsqlCommand(QueryString,FormMain.GlobalCon);
+			Npgsql.NpgsqlCommand cmd = new Npgsql.NpgsqlCommand(sql,FormMain.GlobalCon);
 			// Each parameter name must match its :placeholder in the query, without the colon.
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("table_no", System.Data.DbType.Int32));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_2_r", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_2_w", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_3_r", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_3_w", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_4_r", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_4_w", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_5_r", System.Data.DbType.Boolean));
-			Myq.Parameters.Add(new Npgsql.NpgsqlParameter("level_5_w", System.Data.DbType.Boolean));
-			Myq.Parameters["table_no"].Value = FTable_no;
-			Myq.Parameters["level_2_r"].Value = cb2r.Checked;
-			Myq.Parameters["level_2_w"].Value = cb2w.Checked;
-			Myq.Parameters["level_3_r"].Value = cb3r.Checked;
-			Myq.Parameters["level_3_w"].Value = cb3w.Checked;
-			Myq.Parameters["level_4_r"].Value = cb4r.Checked;
-			Myq.Parameters["level_4_w"].Value = cb4w.Checked;
-			Myq.Parameters["level_5_r"].Value = cb5r.Checked;
-			Myq.Parameters["level_5_w"].Value = cb5w.Checked;
-			Myq.ExecuteNonQuery();
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("table_no", System.Data.DbType.Int32));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_2_r", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_2_w", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_3_r", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_3_w", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_4_r", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_4_w", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_5_r", System.Data.DbType.Boolean));
+			cmd.Parameters.Add(new Npgsql.NpgsqlParameter("level_5_w", System.Data.DbType.Boolean));
+			cmd.Parameters["table_no"].Value = FTable_no;
+			cmd.Parameters["level_2_r"].Value = cb2r.Checked;
+			cmd.Parameters["level_2_w"].Value = cb2w.Checked;
+			cmd.Parameters["level_3_r"].Value = cb3r.Checked;
+			cmd.Parameters["level_3_w"].Value = cb3w.Checked;
+			cmd.Parameters["level_4_r"].Value = cb4r.Checked;
+			cmd.Parameters["level_4_w"].Value = cb4w.Checked;
+			cmd.Parameters["level_5_r"].Value = cb5r.Checked;
+			cmd.Parameters["level_5_w"].Value = cb5w.Checked;
+			cmd.ExecuteNonQuery();
 			// Setting DialogResult closes the modal dialog with OK, but only after the update has
 			// run without throwing. An update that matched no rows still closes with OK.
 			DialogResult = DialogResult.OK;

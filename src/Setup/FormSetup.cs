@@ -657,7 +657,7 @@ namespace FenroZa.com.Zebra5.Setup
                 // Zebra の基本テーブルを作成します
                 create_zebra_tables(con);
 
-                // 初期シデータの登録が終了したのでＯＫボタンクリックイベントを抜けます
+                // 初期データの登録が終了したのでＯＫボタンクリックイベントを抜けます
                 textBoxLog.Text += "Create Zebra5 System Success\r\n";
                 this.Refresh();
                 DialogResult = DialogResult.OK;
@@ -682,36 +682,36 @@ namespace FenroZa.com.Zebra5.Setup
                 if (this.Controls[i] is Label)
                 {
                     // タグが１の時だけ変更する
-                    if (Convert.ToInt32(((Label)this.Controls[i] as Label).Tag) == 1)
+                    if (Convert.ToInt32(this.Controls[i].Tag) == 1)
                     {
-                        ((Label)this.Controls[i] as Label).Enabled = ff;
+                        this.Controls[i].Enabled = ff;
                     }
                 }
                 else if (this.Controls[i] is TextBox)
                 {
                     // タグが１の時だけ変更する
-                    if (Convert.ToInt32(((TextBox)this.Controls[i] as TextBox).Tag) == 1)
+                    if (Convert.ToInt32(this.Controls[i].Tag) == 1)
                     {
-                        ((TextBox)this.Controls[i] as TextBox).Enabled = ff;
+                        this.Controls[i].Enabled = ff;
                     }
                 }
                 else if (this.Controls[i] is Button)
                 {
                     // タグが１の時だけ変更する
-                    if (Convert.ToInt32(((Button)this.Controls[i] as Button).Tag) == 1)
+                    if (Convert.ToInt32(this.Controls[i].Tag) == 1)
                     {
-                        ((Button)this.Controls[i] as Button).Enabled = ff;
+                        this.Controls[i].Enabled = ff;
                     }
                 }
                 else if (this.Controls[i] is Panel)
                 {
-                    for (int j = 0; j < ((Panel)this.Controls[i] as Panel).Controls.Count; j++)
+                    for (int j = 0; j < this.Controls[i].Controls.Count; j++)
                     {
-                        if (((Panel)this.Controls[i] as Panel).Controls[j] is TextBox)
+                        if (this.Controls[i].Controls[j] is TextBox)
                         {
-                            if (Convert.ToInt32(((TextBox)((Panel)this.Controls[i] as Panel).Controls[j] as TextBox).Tag) == 1)
+                            if (Convert.ToInt32(this.Controls[i].Controls[j].Tag) == 1)
                             {
-                                ((TextBox)((Panel)this.Controls[i] as Panel).Controls[j] as TextBox).Enabled = ff;
+                                this.Controls[i].Controls[j].Enabled = ff;
                             }
                         }
 
