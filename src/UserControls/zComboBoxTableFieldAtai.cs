@@ -72,10 +72,10 @@ namespace FenroZa.com.Zebra5.UserControls
             while (dr.Read())
             {
                 // 見つけた配属を追加する（プレフィックスもつけとく）
-                NoName weida = new NoName();
-                weida.No = Convert.ToInt32(dr["haizoku_no"]);
-                weida.Name = prefix + dr["haizoku_name"].ToString();
-                this.Items.Add(weida);
+                NoName item = new NoName();
+                item.No = Convert.ToInt32(dr["haizoku_no"]);
+                item.Name = prefix + dr["haizoku_name"].ToString();
+                this.Items.Add(item);
                 // Overwritten on every row with the parent of that row, so after the walk it holds
                 // whichever parent was read last.
                 save_parent_no = Convert.ToInt32(dr["parent_haizoku_no"]);
@@ -98,10 +98,10 @@ namespace FenroZa.com.Zebra5.UserControls
             this.Items.Clear();
 
             // booleanは○×、それ以外は名称マスタがあればその項目です
-            string fname = ClassKojinData.GetFieldType2(this.FTable_no, this.FField_no);
+            string ftype = ClassKojinData.GetFieldType2(this.FTable_no, this.FField_no);
             // The boolean branch adds plain strings, not NoName, so DisplayMember is not set here
             // and callers reading No must check the field type first.
-            if (fname == "boolean") 
+            if (ftype == "boolean") 
             {
                 this.Items.Add("○");
                 this.Items.Add("×");
@@ -122,10 +122,10 @@ namespace FenroZa.com.Zebra5.UserControls
                     // データがある限りぐりぐりまわっせばいいのは
                     while (dr.Read())
                     {
-                        NoName weida = new NoName();
-                        weida.No = Convert.ToInt32(dr["item_no"]);
-                        weida.Name = dr["item_name"].ToString();
-                        this.Items.Add(weida);
+                        NoName item = new NoName();
+                        item.No = Convert.ToInt32(dr["item_no"]);
+                        item.Name = dr["item_name"].ToString();
+                        this.Items.Add(item);
                     }
 
                     this.DisplayMember = "Name";

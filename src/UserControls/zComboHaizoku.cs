@@ -27,7 +27,7 @@ namespace FenroZa.com.Zebra5.UserControls
 			get { return this.FParent_haizoku_no; }
 			// Setting the parent reloads the whole list from the database, not just the stored
 			// number.
-			set { this.GetParent_haizoku_no(value); }
+			set { this.SetParent_haizoku_no(value); }
 		}
 
 		///<summary>
@@ -61,7 +61,7 @@ namespace FenroZa.com.Zebra5.UserControls
 			}
 		}
 
-		void GetParent_haizoku_no(int parent_haizoku_no)
+		void SetParent_haizoku_no(int parent_haizoku_no)
 		{
 			 this.FParent_haizoku_no = parent_haizoku_no;
 
@@ -90,10 +90,10 @@ namespace FenroZa.com.Zebra5.UserControls
 			// データがある限りぐりぐりまわっせばいいのは
 			while (dr.Read())
 			{
-				NoName weida = new NoName();
-				weida.No = Convert.ToInt32(dr["haizoku_no"]);
-				weida.Name = dr["haizoku_name"].ToString();
-				this.Items.Add(weida);
+				NoName item = new NoName();
+				item.No = Convert.ToInt32(dr["haizoku_no"]);
+				item.Name = dr["haizoku_name"].ToString();
+				this.Items.Add(item);
 			}
 		}
 

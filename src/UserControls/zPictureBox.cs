@@ -128,8 +128,8 @@ namespace FenroZa.com.Zebra5.UserControls
 		private void MyInitialize()
 		{
 			contextMenu1 = new ContextMenu();
-			contextMenu1.Popup += new System.EventHandler(contextMenu1_Popup);
-			this.MouseDown+=new MouseEventHandler(this.zPictureBox_FMouseDown);
+			contextMenu1.Popup += new EventHandler(contextMenu1_Popup);
+			this.MouseDown+=new MouseEventHandler(this.zPictureBox_MouseDown);
 			this.MouseMove+=new MouseEventHandler(this.zPictureBox_MouseMove);
 			this.MouseUp+=new MouseEventHandler(this.zPictureBox_MouseUp);
 			this.Paint+=new PaintEventHandler(this.zPictureBox_Paint);
@@ -430,7 +430,7 @@ namespace FenroZa.com.Zebra5.UserControls
 		Point ptOriginal2=new Point();
 		Point ptLast=new Point();
 		Point Dist=new Point();
-		private void zPictureBox_FMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void zPictureBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			FObjectMode="";
 			if (e.Button==MouseButtons.Left)
@@ -894,7 +894,7 @@ namespace FenroZa.com.Zebra5.UserControls
 							p.Width=dr.LineWidth;
 							// LineType must be a DashStyle name such as "Solid", or Enum.Parse
 							// throws during painting.
-							p.DashStyle=(System.Drawing.Drawing2D.DashStyle)Enum.Parse(typeof(System.Drawing.Drawing2D.DashStyle), dr.LineType.ToString());
+							p.DashStyle=(System.Drawing.Drawing2D.DashStyle)Enum.Parse(typeof(System.Drawing.Drawing2D.DashStyle), dr.LineType);
 							graphics.DrawLine(p,dr.DataPoint1,dr.DataPoint2);
 							if (dr.Selected)
 							{

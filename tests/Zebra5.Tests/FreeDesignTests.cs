@@ -32,7 +32,7 @@ namespace Zebra5.Tests
 		static void Place(zPictureBox pb, zMouseMode mode, int x, int y, Func<Form, bool> answer)
 		{
 			pb.MouseMode = mode;
-			Ui.CloseModals(() => Mouse(pb, "zPictureBox_FMouseDown", x, y), answer);
+			Ui.CloseModals(() => Mouse(pb, "zPictureBox_MouseDown", x, y), answer);
 		}
 
 		/// <summary>A press inside that area of the overview, which shows the area for editing.</summary>
@@ -74,7 +74,7 @@ namespace Zebra5.Tests
 					return true;
 				});
 				pb.MouseMode = zMouseMode.Line;
-				Mouse(pb, "zPictureBox_FMouseDown", 5, 50);
+				Mouse(pb, "zPictureBox_MouseDown", 5, 50);
 				Mouse(pb, "zPictureBox_MouseMove", 100, 50);
 				Mouse(pb, "zPictureBox_MouseUp", 100, 50);
 				Assert.Equal(4, pb.DataArray.Count);
@@ -160,23 +160,23 @@ namespace Zebra5.Tests
 				Func<int> selected = () => { int n = 0; foreach (zDataRow d in pb.DataArray) if (d.Selected) n++; return n; };
 				// the header area shows none of the card's items: a click or a frame there selects nothing
 				ShowArea(f, "HeaderRect");
-				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
+				Mouse(pb, "zPictureBox_MouseDown", 12, 62);
 				Mouse(pb, "zPictureBox_MouseUp", 12, 62);
-				Mouse(pb, "zPictureBox_FMouseDown", 1, 1);
+				Mouse(pb, "zPictureBox_MouseDown", 1, 1);
 				Mouse(pb, "zPictureBox_MouseMove", 400, 400);
 				Mouse(pb, "zPictureBox_MouseUp", 400, 400);
 				Assert.Equal(0, selected());
 
 				// in the data area a press on the label selects it; dragging on frames from the press point
 				ShowArea(f, "DataRect");
-				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
+				Mouse(pb, "zPictureBox_MouseDown", 12, 62);
 				Mouse(pb, "zPictureBox_MouseMove", 400, 400);
 				Mouse(pb, "zPictureBox_MouseUp", 400, 400);
 				Assert.Equal(1, selected());
 				Assert.False(pb.DataArrayChanged);
 
 				// a second press on it moves it, which is a change to save
-				Mouse(pb, "zPictureBox_FMouseDown", 12, 62);
+				Mouse(pb, "zPictureBox_MouseDown", 12, 62);
 				Mouse(pb, "zPictureBox_MouseMove", 32, 82);
 				Mouse(pb, "zPictureBox_MouseUp", 32, 82);
 				Assert.True(pb.DataArrayChanged);

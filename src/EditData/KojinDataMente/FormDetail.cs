@@ -199,7 +199,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         {
                             zch.Parent_haizoku_no = -1;
                         }
-                        zch.SelectedIndexChanged += new System.EventHandler(zch_SelectedIndexChanged);
+                        zch.SelectedIndexChanged += new EventHandler(zch_SelectedIndexChanged);
                         this.Controls.Add(zch);
                         haizoku_no++;
                     }
@@ -237,7 +237,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         ztb.TabIndex = numbers;
 
 
-                        ztb.Validated += new System.EventHandler(ztb_Validated);
+                        ztb.Validated += new EventHandler(ztb_Validated);
                         if (((Object)dr["data_type"]).ToString() == "date")
                         {
                             ztb.DBType = DbType.DateTime;

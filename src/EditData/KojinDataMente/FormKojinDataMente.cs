@@ -1528,7 +1528,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 		/// </summary>
 		private void FormKojinDataMente_Load(object sender, System.EventArgs e)
 		{
-			this.tabControl1.SelectedIndexChanged += new System.EventHandler(tabControl1_SelectedIndexChanged);
+			this.tabControl1.SelectedIndexChanged += new EventHandler(tabControl1_SelectedIndexChanged);
 
 			SetHyoumei();
 
