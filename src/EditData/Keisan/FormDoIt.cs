@@ -255,7 +255,7 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 		}
 
 		/// <summary>
-		/// 塾生の配列を作る
+		/// 計算対象の人の配列を作る
 		/// </summary>
 		private void GetKojin() {
 			KojinArray = new ArrayList();
@@ -282,10 +282,9 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 			}
 		}
 
-		private string Okikae(string in_s, string _kojin_cd) {
-			string s = in_s;
+		private string Okikae(string in_s, string kojin_cd) {
 			//スペースで分割
-			string[] strs = s.Split(' ');
+			string[] strs = in_s.Split(' ');
 			ArrayList al = new ArrayList();
 			for (int i = 0; i < strs.Length; i++) {
 				//テーブル＿フィールドだったら置換する
@@ -293,19 +292,19 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 				if (tabfld[0] > 0 && tabfld[1] > 0) {
 					string t = ClassKojinData.GetFieldType2(tabfld[0], tabfld[1]);
 					if (t == "boolean") {
-						bool b = Convert.ToBoolean(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], _kojin_cd));
+						bool b = Convert.ToBoolean(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], kojin_cd));
 						al.Add(b.ToString());
 					} else if (t == "date") {
-						DateTime d = ClassUtils.DateTimeVal(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], _kojin_cd));
+						DateTime d = ClassUtils.DateTimeVal(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], kojin_cd));
 						al.Add(d.ToString());
 					} else if (t == "integer" || t == "oid") {
-						int j = ClassUtils.Int32Val(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], _kojin_cd));
+						int j = ClassUtils.Int32Val(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], kojin_cd));
 						al.Add(j.ToString());
 					} else if(t == "numeric") {
-						decimal j = ClassUtils.DecimalVal(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], _kojin_cd));
+						decimal j = ClassUtils.DecimalVal(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], kojin_cd));
 						al.Add(j.ToString());
 					} else {
-						al.Add(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], _kojin_cd).ToString());
+						al.Add(ClassKojinData.GetFieldData(tabfld[0], tabfld[1], kojin_cd).ToString());
 					}
 				} else {
 					al.Add(strs[i]);
@@ -366,7 +365,7 @@ namespace FenroZa.com.Zebra5.EditData.Keisan {
 		/// 計算をする
 		/// </summary>
 		private void CalcLoop() {
-			//全塾性のループ
+			//計算対象の人のループ
 			if (rbDel.Checked) {
 				//まず計算する人の已存するものを削除
 				string sql = "delete from kcalc where kojin_cd = any(:kojin_cd)";

@@ -149,40 +149,40 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
             int haizoku_no = 0;
             while (dr.Read())
             {
-                if (((Object)dr["name_j"]).ToString() != "")
+                if (dr["name_j"].ToString() != "")
                 {
                     Label lb = new Label();
-                    lb.Text = ((Object)dr["name_j"]).ToString();
+                    lb.Text = dr["name_j"].ToString();
                     lb.Location = new Point(50 + 300 * X, 50 + 30 * Y);
                     lb.Size = new Size(200, 20);
                     lb.TextAlign = ContentAlignment.MiddleRight;
                     this.Controls.Add(lb);
 
                     //項目名指定なら==>Combo
-                    if (((Object)dr["sansyou_table"]).ToString() == "meisyou_master")
+                    if (dr["sansyou_table"].ToString() == "meisyou_master")
                     {
                         // A field that points at meisyou_master gets a drop-down only if
                         // meisyou_master holds entries for that field_no. Otherwise no input
                         // control is created, and the column stays out of the SQL below.
-                        if (ArrListMeisyou.IndexOf((Object)dr["field_no"]) > -1)
+                        if (ArrListMeisyou.IndexOf(dr["field_no"]) > -1)
                         {
                             zComboBox zcb = new zComboBox();
-                            zcb.Init(FTable_no, int.Parse(((Object)dr["field_no"]).ToString()));
-                            zcb.Name = "zcb" + ((Object)dr["name_e"]).ToString();
+                            zcb.Init(FTable_no, int.Parse(dr["field_no"].ToString()));
+                            zcb.Name = "zcb" + dr["name_e"].ToString();
                             zcb.Location = new Point(250 + 300 * X, 50 + 30 * Y);
                             zcb.DropDownStyle = ComboBoxStyle.DropDownList;
-                            zcb.Tag = ((Object)dr["name_e"]).ToString();
+                            zcb.Tag = dr["name_e"].ToString();
                             zcb.TabIndex = numbers;
                             this.Controls.Add(zcb);
                         }
                     }
                     //配属情報 ＝＝＞ Combo
-                    else if (((Object)dr["sansyou_table"]).ToString() == "haizoku_master")
+                    else if (dr["sansyou_table"].ToString() == "haizoku_master")
                     {
                         zComboHaizoku zch = new zComboHaizoku();
                         zch.Location = new Point(250 + 300 * X, 50 + 30 * Y);
                         zch.DropDownStyle = ComboBoxStyle.DropDownList;
-                        zch.Tag = ((Object)dr["name_e"]).ToString();
+                        zch.Tag = dr["name_e"].ToString();
                         // The drop-down's Name holds its position among the haizoku drop-downs.
                         // zch_SelectedIndexChanged parses this number to find the next drop-down
                         // in the chain, so it must stay a plain integer.
@@ -204,51 +204,51 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         haizoku_no++;
                     }
                     //Boolenなら＝＝＞ ラジオボタン
-                    else if (((Object)dr["data_type"]).ToString() == "boolean")
+                    else if (dr["data_type"].ToString() == "boolean")
                     {
                         zPanelYesNo zpl = new zPanelYesNo();
                         zpl.Location = new Point(250 + 300 * X, 45 + 30 * Y);
-                        zpl.Name = "zpl" + ((Object)dr["name_e"]).ToString();
-                        zpl.Tag = ((Object)dr["name_e"]).ToString();
+                        zpl.Name = "zpl" + dr["name_e"].ToString();
+                        zpl.Tag = dr["name_e"].ToString();
                         zpl.TabIndex = numbers;
                         this.Controls.Add(zpl);
                     }
                     else
                     {
                         zTextBox ztb = new zTextBox();
-                        ztb.Name = "ztb" + ((Object)dr["name_e"]).ToString();
+                        ztb.Name = "ztb" + dr["name_e"].ToString();
                         ztb.Location = new Point(250 + 300 * X, 50 + 30 * Y);
-                        if (((Object)dr["ime_on"]).ToString() == "True")
+                        if (dr["ime_on"].ToString() == "True")
                         {
                             ztb.ImeMode = ImeMode.On;
                         }
-                        if (ClassUtils.Int32Val((Object)dr["data_size"]) != 0)
+                        if (ClassUtils.Int32Val(dr["data_size"]) != 0)
                         {
                             // The width comes from the field's size at 8 pixels per character plus
                             // 8. For example, a data_size of 10 gives a box 88 pixels wide.
-                            int ms = ClassUtils.Int32Val((Object)dr["data_size"]) * 8 + 8;
+                            int ms = ClassUtils.Int32Val(dr["data_size"]) * 8 + 8;
                             ztb.Size = new Size(ms, 23);
                         }
                         else
                         {
                             ztb.Size = new Size(200, 23);
                         }
-                        ztb.Tag = ((Object)dr["name_e"]).ToString();
+                        ztb.Tag = dr["name_e"].ToString();
                         ztb.TabIndex = numbers;
 
 
                         ztb.Validated += new EventHandler(ztb_Validated);
-                        if (((Object)dr["data_type"]).ToString() == "date")
+                        if (dr["data_type"].ToString() == "date")
                         {
                             ztb.DBType = DbType.DateTime;
                             this.Controls.Add(ztb);
                         }
-                        else if (((Object)dr["data_type"]).ToString() == "integer")
+                        else if (dr["data_type"].ToString() == "integer")
                         {
                             ztb.DBType = DbType.Int32;
                             this.Controls.Add(ztb);
                         }
-                        else if (((Object)dr["data_type"]).ToString() == "numeric")
+                        else if (dr["data_type"].ToString() == "numeric")
                         {
                             ztb.DBType = DbType.Decimal;
                             this.Controls.Add(ztb);
@@ -266,9 +266,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                     // input control, and so no parameter.
                     if (this.Controls[this.Controls.Count - 1] != lb)
                     {
-                        this.sql_fld = this.sql_fld + "," + ((Object)dr["name_e"]).ToString();
-                        this.sql_val = this.sql_val + ",:" + ((Object)dr["name_e"]).ToString();
-                        this.sql_update = this.sql_update + "," + ((Object)dr["name_e"]).ToString() + " = :" + ((Object)dr["name_e"]).ToString();
+                        this.sql_fld = this.sql_fld + "," + dr["name_e"].ToString();
+                        this.sql_val = this.sql_val + ",:" + dr["name_e"].ToString();
+                        this.sql_update = this.sql_update + "," + dr["name_e"].ToString() + " = :" + dr["name_e"].ToString();
                     }
 
                     Y++;
@@ -308,17 +308,17 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                         // name_e. The break stops at the first control with that tag.
                         if (this.Controls[j].Tag != null && this.Controls[j].Tag.ToString() == dr.GetName(i))
                         {
-                            if((Object)this.Controls[j] is zTextBox)
+                            if(this.Controls[j] is zTextBox)
                             {
                                 (this.Controls[j] as zTextBox).Value = dr.GetValue(i);
                                 break;
                             }
-                            if ((Object)this.Controls[j] is zComboBox)
+                            if (this.Controls[j] is zComboBox)
                             {
                                 (this.Controls[j] as zComboBox).Selected_item_no = ClassUtils.Int32Val(dr.GetValue(i));
                                 break;
                             }
-                            if ((Object)this.Controls[j] is zPanelYesNo)
+                            if (this.Controls[j] is zPanelYesNo)
                             {
                                 // ToBoolean is evaluated once for each branch. A DBNull value
                                 // throws here.
@@ -333,7 +333,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                                     break;
                                 }
                             }
-                            if ((Object)this.Controls[j] is zComboHaizoku)
+                            if (this.Controls[j] is zComboHaizoku)
                             {
                                 // A stored -1 means no selection was saved, so the drop-down is
                                 // left at its initial state.
@@ -341,8 +341,8 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                                 {
                                     break;
                                 }
-                                int haizokubetu = ClassKojinData.GetParentNo(System.Convert.ToInt32(dr.GetValue(i)));
-                                (this.Controls[j] as zComboHaizoku).Parent_haizoku_no = haizokubetu;
+                                int parent_haizoku_no = ClassKojinData.GetParentNo(System.Convert.ToInt32(dr.GetValue(i)));
+                                (this.Controls[j] as zComboHaizoku).Parent_haizoku_no = parent_haizoku_no;
                                 (this.Controls[j] as zComboHaizoku).SetNo(System.Convert.ToInt32(dr.GetValue(i)));
                                 break;
                             }
@@ -366,9 +366,9 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
             {
                 // Only field numbers above zero are collected. IndexOf compares boxed ints, so the
                 // field_no that the reader returns has to be an Int32 for a match.
-                if (int.Parse(((Object)dr["field_no"]).ToString()) > 0)
+                if (int.Parse(dr["field_no"].ToString()) > 0)
                 {
-                    ArrListMeisyou.Add(int.Parse(((Object)dr["field_no"]).ToString()));
+                    ArrListMeisyou.Add(int.Parse(dr["field_no"].ToString()));
                 }
             }
 
@@ -390,15 +390,15 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                 dr.Read();
                 for (int j = 0; j < this.Controls.Count; j++)
                 {
-                    if ((Object)this.Controls[j] is zTextBox)
+                    if (this.Controls[j] is zTextBox)
                     {
                         if ((this.Controls[j] as zTextBox).Tag.ToString() == "sei")
                         {
-                            (this.Controls[j] as zTextBox).Value = ((Object)dr["sei"]).ToString();
+                            (this.Controls[j] as zTextBox).Value = dr["sei"].ToString();
                         }
                         else if ((this.Controls[j] as zTextBox).Tag.ToString() == "ksei")
                         {
-                            (this.Controls[j] as zTextBox).Value = ((Object)dr["ksei"]).ToString();
+                            (this.Controls[j] as zTextBox).Value = dr["ksei"].ToString();
                         }
                     }
                 }
@@ -463,34 +463,34 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
             // the :name placeholders built in GetKoumokumei.
             for (int i = 0; i < this.Controls.Count; i++)
             {
-                if ((Object)this.Controls[i] is zTextBox)
+                if (this.Controls[i] is zTextBox)
                 {
                     cmd.Parameters.Add(new NpgsqlParameter((this.Controls[i] as zTextBox).Tag.ToString(), (this.Controls[i] as zTextBox).DBType));
                     cmd.Parameters[(this.Controls[i] as zTextBox).Tag.ToString()].Value = (this.Controls[i] as zTextBox).Value;
                 }
-                else if ((Object)this.Controls[i] is zComboBox)
+                else if (this.Controls[i] is zComboBox)
                 {
                     cmd.Parameters.Add(new NpgsqlParameter((this.Controls[i] as zComboBox).Tag.ToString(), DbType.Int32));
                     cmd.Parameters[(this.Controls[i] as zComboBox).Tag.ToString()].Value = (this.Controls[i] as zComboBox).Selected_item_no;
                 }
-                else if ((Object)this.Controls[i] is zPanelYesNo)
+                else if (this.Controls[i] is zPanelYesNo)
                 {
                     cmd.Parameters.Add(new NpgsqlParameter((this.Controls[i] as zPanelYesNo).Tag.ToString(), DbType.Boolean));
                     cmd.Parameters[(this.Controls[i] as zPanelYesNo).Tag.ToString()].Value = (this.Controls[i] as zPanelYesNo).CheckYes;
                 }
-                else if ((Object)this.Controls[i] is zComboHaizoku)
+                else if (this.Controls[i] is zComboHaizoku)
                 {
                     cmd.Parameters.Add(new NpgsqlParameter((this.Controls[i] as zComboHaizoku).Tag.ToString(), DbType.Int32));
-                    int haizoku_no1 = -1;
+                    int haizoku_no = -1;
                     try
                     {
                         // The catch leaves -1 when nothing is selected or the item is not a
                         // NoName. Reading the row back treats -1 as "no value" and does not
                         // restore it.
-                        haizoku_no1 = ((this.Controls[i] as zComboHaizoku).SelectedItem as NoName).No;
+                        haizoku_no = ((this.Controls[i] as zComboHaizoku).SelectedItem as NoName).No;
                     }
                     catch { }
-                    cmd.Parameters[(this.Controls[i] as zComboHaizoku).Tag.ToString()].Value = haizoku_no1;
+                    cmd.Parameters[(this.Controls[i] as zComboHaizoku).Tag.ToString()].Value = haizoku_no;
                 }
             }
             // 空の項目は NULL で登録する
@@ -507,7 +507,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
         {
             for (int i = 0; i < this.Controls.Count; i++)
             {
-                if ((Object)this.Controls[i] is zComboHaizoku)
+                if (this.Controls[i] is zComboHaizoku)
                 {
                     // The drop-down whose Name is one more than the sender's takes the sender's
                     // selection as its parent. Only the next one is updated, so deeper drop-downs
@@ -550,7 +550,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
                 {
                     for (int i = 0; i < this.Controls.Count; i++)
                     {
-                        if ((Object)this.Controls[i] is zTextBox)
+                        if (this.Controls[i] is zTextBox)
                         {
                             if ((this.Controls[i] as zTextBox).Tag.ToString() == "ageyy")
                             {

@@ -1162,30 +1162,28 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				{
 					// Table and column names cannot be sent as parameters, so they are joined into
 					// the SQL text as stored in info_field. Only kojin_cd is sent as a parameter.
-					if (((nDr_sf)["sansyou_table"]).ToString() == "meisyou_master")
+					if (nDr_sf["sansyou_table"].ToString() == "meisyou_master")
 					{
 						// 参照先の表は名称マスタ
 
 						string myjoin =
-							" left outer join " + ((nDr_sf)["sansyou_table"]).ToString() + " san_" +
-										((nDr_sf)["field_no"]).ToString() +
+							" left outer join " + nDr_sf["sansyou_table"].ToString() + " san_" +
+										nDr_sf["field_no"].ToString() +
 										" on (" +
-											name_e + "." + ((nDr_sf)["name_e"]).ToString() +
-											" = san_" + ((nDr_sf)["field_no"]).ToString() + ".item_no" + 
-											" and san_" + ((nDr_sf)["field_no"]).ToString() + ".table_no = " + table_no +
-											" and san_" + ((nDr_sf)["field_no"]).ToString() + ".field_no = " + ((nDr_sf)["field_no"]).ToString() + 
+											name_e + "." + nDr_sf["name_e"].ToString() +
+											" = san_" + nDr_sf["field_no"].ToString() + ".item_no" + 
+											" and san_" + nDr_sf["field_no"].ToString() + ".table_no = " + table_no +
+											" and san_" + nDr_sf["field_no"].ToString() + ".field_no = " + nDr_sf["field_no"].ToString() + 
 										") ";
-						string myFields = myList +
-							",san_" + ((nDr_sf)["field_no"]).ToString() +
-							".item_name as " + ((nDr_sf)["name_e"]).ToString() +
-							",san_" + ((nDr_sf)["field_no"]).ToString() +
-							".item_no as " + ((nDr_sf)["name_e"]).ToString() + "_no " ;
-
-						myList = myFields;
+						myList = myList +
+							",san_" + nDr_sf["field_no"].ToString() +
+							".item_name as " + nDr_sf["name_e"].ToString() +
+							",san_" + nDr_sf["field_no"].ToString() +
+							".item_no as " + nDr_sf["name_e"].ToString() + "_no " ;
 
 						myJoins.Add(myjoin);
 					}
-					else if (((nDr_sf)["sansyou_table"]).ToString() == "haizoku_master")
+					else if (nDr_sf["sansyou_table"].ToString() == "haizoku_master")
 					{
 						// 参照先の表は配属マスタ
 						string myjoin = " left outer join :sansyou_table san_:field_no on ( :table_name.:name_e = san_:field_no.haizoku_no )";
@@ -1194,28 +1192,26 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 						// reordering these calls could let one marker overwrite text another has
 						// already filled in.
 						myjoin = myjoin.Replace(":sansyou_table", "haizoku_master");
-						myjoin = myjoin.Replace(":field_no", ((nDr_sf)["field_no"]).ToString());
+						myjoin = myjoin.Replace(":field_no", nDr_sf["field_no"].ToString());
 						myjoin = myjoin.Replace(":table_name", name_e);
-						myjoin = myjoin.Replace(":name_e", ((nDr_sf)["name_e"]).ToString());
+						myjoin = myjoin.Replace(":name_e", nDr_sf["name_e"].ToString());
 
 						string myFields = ",san_:field_no.haizoku_name as :name_e";
-						myFields = myFields.Replace(":field_no", ((nDr_sf)["field_no"]).ToString());
-						myFields = myFields.Replace(":name_e", ((nDr_sf)["name_e"]).ToString());
+						myFields = myFields.Replace(":field_no", nDr_sf["field_no"].ToString());
+						myFields = myFields.Replace(":name_e", nDr_sf["name_e"].ToString());
 
 						myList = myList + myFields;
 						myJoins.Add(myjoin);
 
 					}
-					else if (((nDr_sf)["data_type"]).ToString() == "boolean")
+					else if (nDr_sf["data_type"].ToString() == "boolean")
 					{
-						string myFields = myList +
-							",case " + ((nDr_sf)["name_e"]).ToString() + " when true then '○' else '×' end as " + ((nDr_sf)["name_e"]).ToString();
-
-						myList = myFields;
+						myList = myList +
+							",case " + nDr_sf["name_e"].ToString() + " when true then '○' else '×' end as " + nDr_sf["name_e"].ToString();
 					}
 					else
 					{
-						myList = myList + "," + ((nDr_sf)["name_e"]).ToString();
+						myList = myList + "," + nDr_sf["name_e"].ToString();
 					}
 				}
 
@@ -1301,7 +1297,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 				// 表が変わるとき、カラム情報を表示する
 				for (int i = 0; i < nDr.FieldCount; i++)
 				{
-					if (nDr.GetName(i).ToString() == "kojin_cd")
+					if (nDr.GetName(i) == "kojin_cd")
 						continue;
 					ColumnHeader mch = new ColumnHeader();
 					mch.Text = ClassKojinData.GetFieldNameJ((int)this.tabControl1.SelectedTab.Tag, nDr.GetName(i));
@@ -1349,10 +1345,10 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 					ListViewItem lvi = null;
 					for (int i = 0; i < nDr.FieldCount; i++)
 					{
-						if (nDr.GetName(i).ToString() == "kojin_cd")
+						if (nDr.GetName(i) == "kojin_cd")
 							continue;
 
-						if (!fEda && nDr.GetName(i).ToString() == "eda")
+						if (!fEda && nDr.GetName(i) == "eda")
 						{
 							lvi = new ListViewItem(nDr[i].ToString());
 							fEda = true;
@@ -1953,7 +1949,7 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 
 			// The code is saved before the updates, because SeekKojinList and GetData later refill
 			// the text box.
-			string kojin_cdX = this.textBoxKojinCd.Text;
+			string kojin_cd = this.textBoxKojinCd.Text;
 
 			this.UpdateData();
 			this.UpdateImage();
@@ -1961,13 +1957,13 @@ namespace FenroZa.com.Zebra5.EditData.KojinDataMente
 			ClassLog.Write(FormMain.GlobalCon, 
 				FormMain.User_id, 
 				Dns.GetHostName(), 
-				"KMaster : " + FCurrMode + " at " + kojin_cdX.ToString());
+				"KMaster : " + FCurrMode + " at " + kojin_cd);
 
 			GetKojinList();
 
 			CurrMode("browse");
 			// 登録済の個人を表示
-			SeekKojinList(kojin_cdX);
+			SeekKojinList(kojin_cd);
 		}
 
 		private void buttonKMasterCancel_Click(object sender, System.EventArgs e)
