@@ -56,12 +56,12 @@ namespace FenroZa.com.Zebra5.Utils
 		public static string GetKijyunbi(string user_id,string format)
 		{
 			string return_str = "";
-			string sql2 = "select kijyunbi from kijyunbi where user_id = :user_id";
-			NpgsqlCommand cmd2 = new NpgsqlCommand(sql2,FormMain.GlobalCon);
-			cmd2.Parameters.Add(new NpgsqlParameter("user_id",DbType.String));
+			string sql = "select kijyunbi from kijyunbi where user_id = :user_id";
+			NpgsqlCommand cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
+			cmd.Parameters.Add(new NpgsqlParameter("user_id",DbType.String));
 			
-			cmd2.Parameters["user_id"].Value = user_id;
-			DateTime tmp_dt = ClassUtils.DateTimeVal(cmd2.ExecuteScalar());
+			cmd.Parameters["user_id"].Value = user_id;
+			DateTime tmp_dt = ClassUtils.DateTimeVal(cmd.ExecuteScalar());
 			// Only these four formats are handled, and any other format returns an empty string.
 			if(format == "JapaneseCalendar年MM月dd日" || format == "JapaneseCalendar/MM/dd")
 			{
@@ -140,7 +140,7 @@ namespace FenroZa.com.Zebra5.Utils
 		{
 			// Each path level is looked up under the number of the level before it, and the root
 			// uses parent 0. "A\B" gives [no(A under 0), no(B under A)].
-			char[] splitter = ((string)"\\").ToCharArray(); 
+			char[] splitter = "\\".ToCharArray(); 
 			string[] ary_name = names.Split( splitter );
 			
 			int[] ary_haizoku = new int[ary_name.Length];
@@ -223,18 +223,15 @@ namespace FenroZa.com.Zebra5.Utils
 		}
 		public static int[] GetTableFieldNoJ(string names)
 		{
-			// return_nos is the same array as tf_nos, so both share the results.
 			int[] tf_nos = new int[2];
-			int[] return_nos = tf_nos;
 		
 			// 検索項目が指定されているか
-			string name = names;
-			char[] splitter = (".").ToCharArray(); 
-			string[] names2 = name.Split( splitter );
+			char[] splitter = ".".ToCharArray(); 
+			string[] names2 = names.Split( splitter );
 			// Input must be exactly "table.field". Any other number of dots returns {0, 0}.
 			if(names2.Length!=2)
 			{
-				return return_nos;
+				return tf_nos;
 			}
 
 			string sql = "select table_no from info_table where name_j = :name_j";
@@ -244,19 +241,19 @@ namespace FenroZa.com.Zebra5.Utils
 			cmd.Parameters["name_j"].Value = names2[0];
 			
 			// An unknown table name gives 0, and the field lookup then runs against table 0.
-			return_nos[0] = Convert.ToInt32(cmd.ExecuteScalar());
+			tf_nos[0] = Convert.ToInt32(cmd.ExecuteScalar());
 
 			sql = "select field_no from info_field where table_no = :table_no and name_j = :name_j";
 			cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
 			cmd.Parameters.Add(new NpgsqlParameter("table_no",DbType.Int32));
 			cmd.Parameters.Add(new NpgsqlParameter("name_j",DbType.String));
 			
-			cmd.Parameters["table_no"].Value = return_nos[0];
+			cmd.Parameters["table_no"].Value = tf_nos[0];
 			cmd.Parameters["name_j"].Value = names2[1];
 			
-			return_nos[1] = Convert.ToInt32(cmd.ExecuteScalar());
+			tf_nos[1] = Convert.ToInt32(cmd.ExecuteScalar());
 			
-			return return_nos;
+			return tf_nos;
 		}
 		public static Hashtable GetFieldType(int table_no)
 		{
@@ -342,7 +339,7 @@ namespace FenroZa.com.Zebra5.Utils
 		}
 		public static string GetOrderFieldNameE(int table_no)
 		{
-			string efielde = "";
+			string name_e = "";
 			
 			string sql = "select field_no, name_e from info_field where table_no = :table_no and orderby = 1";
 			NpgsqlCommand cmd = new NpgsqlCommand(sql,FormMain.GlobalCon);
@@ -355,12 +352,11 @@ namespace FenroZa.com.Zebra5.Utils
 			// result is empty.
 			while(dr.Read())
 			{
-				efielde = dr["name_e"].ToString();
-				int field_no = Convert.ToInt32(dr["field_no"]);
+				name_e = dr["name_e"].ToString();
 			}
 			dr.Close();
 
-			return efielde;
+			return name_e;
 		}
 		public static void DoDelete(string kojin_cd,int table_no,int eda)
 		{
@@ -580,13 +576,13 @@ namespace FenroZa.com.Zebra5.Utils
 			
 			// sansyou_table decides whether the stored code is shown as a name from a master
 			// table.
-			string table_jyouken = cmd.ExecuteScalar().ToString();
+			string sansyou_table = cmd.ExecuteScalar().ToString();
 			
 			cmd = new NpgsqlCommand();
 			cmd.Connection = FormMain.GlobalCon;
 			
 			string join = "";
-			if(table_jyouken=="meisyou_master")
+			if(sansyou_table=="meisyou_master")
 			{
 				// The code is matched to meisyou_master names for this table and field only. The
 				// left outer join keeps rows with no match, which read as an empty string.
@@ -597,7 +593,7 @@ namespace FenroZa.com.Zebra5.Utils
 				cmd.Parameters["field_no"].Value = field_no;
 				fielde = "meisyou_master.item_name";
 			}
-			else if(table_jyouken=="haizoku_master")
+			else if(sansyou_table=="haizoku_master")
 			{
 				// The department number is shown as its name, and unmatched rows read as an empty
 				// string.
@@ -695,10 +691,10 @@ namespace FenroZa.com.Zebra5.Utils
 			try
 			{
 				NpgsqlLargeObjectStream lo = lbm.OpenRead((uint)oid);
-				byte[] img2 = new byte[lo.Length];
+				byte[] buf = new byte[lo.Length];
 				// Reads the whole object in one call.
-				lo.Read(img2, 0, img2.Length);
-				MemoryStream ms = new MemoryStream(img2);
+				lo.Read(buf, 0, buf.Length);
+				MemoryStream ms = new MemoryStream(buf);
 				// Data that Image cannot decode lands in the catch and returns null.
 				img = Image.FromStream(ms);
 				lo.Close();

@@ -49,8 +49,7 @@ namespace FenroZa.com.Zebra5.Utils
 		}
 		public static void DeleteAuto(NpgsqlConnection con)
 		{
-			System.Collections.Hashtable inihash = new System.Collections.Hashtable();
-			inihash = ClassUtils.GetIniFile();
+			System.Collections.Hashtable inihash = ClassUtils.GetIniFile();
 
 			int n = 30;
 			try

@@ -118,7 +118,7 @@ namespace FenroZa.com.Zebra5.Utils
 			if (!File.Exists(long_pass))
 			{
 				FileStream fs = File.Create(long_pass);
-				if (fs != null) ((IDisposable)fs).Dispose();
+				if (fs != null) fs.Dispose();
 			}
 			StringBuilder objResult =
 				new StringBuilder(260);

@@ -60,7 +60,7 @@ namespace FenroZa.com.Zebra5.Utils
 		public static ArrayList Infix2RP(ArrayList inList)
 		{
 			ArrayList RP = new ArrayList();
-			ArrayList ARLstmp = new ArrayList();
+			ArrayList stack = new ArrayList();
 			int ii;
 
 			for(ii = 0; ii < inList.Count; ii ++)
@@ -68,11 +68,11 @@ namespace FenroZa.com.Zebra5.Utils
 				string inT = inList[ii].ToString().Trim();
 				if(inT.Length == 0) continue;
 
-				while(ARLstmp.Count != 0 && ARLstmp[ARLstmp.Count-1].ToString()!="(" && Priority(inT) <= Priority(ARLstmp[ARLstmp.Count-1].ToString()))
+				while(stack.Count != 0 && stack[stack.Count-1].ToString()!="(" && Priority(inT) <= Priority(stack[stack.Count-1].ToString()))
 				{
-					if(ARLstmp[ARLstmp.Count-1].ToString()!="(" && ARLstmp[ARLstmp.Count-1].ToString()!=")") 
-						RP.Add(ARLstmp[ARLstmp.Count-1].ToString());
-					ARLstmp.RemoveAt(ARLstmp.Count-1);
+					if(stack[stack.Count-1].ToString()!="(" && stack[stack.Count-1].ToString()!=")") 
+						RP.Add(stack[stack.Count-1].ToString());
+					stack.RemoveAt(stack.Count-1);
 				}
 
 				// "=" closes the expression: it has emptied the stack above and is not an operand
@@ -80,15 +80,15 @@ namespace FenroZa.com.Zebra5.Utils
 				if(inT == "=") 
 					continue;
 				if(inT != ")") 
-					ARLstmp.Add(inT);
+					stack.Add(inT);
 				else 
-					ARLstmp.RemoveAt(ARLstmp.Count-1);
+					stack.RemoveAt(stack.Count-1);
 			}
-			while(ARLstmp.Count != 0)
+			while(stack.Count != 0)
 			{
-				if(ARLstmp[ARLstmp.Count-1].ToString()!="(" && ARLstmp[ARLstmp.Count-1].ToString()!=")") 
-					RP.Add(ARLstmp[ARLstmp.Count-1].ToString());
-				ARLstmp.RemoveAt(ARLstmp.Count-1);
+				if(stack[stack.Count-1].ToString()!="(" && stack[stack.Count-1].ToString()!=")") 
+					RP.Add(stack[stack.Count-1].ToString());
+				stack.RemoveAt(stack.Count-1);
 			} 
         
 			return RP;
