@@ -1,4 +1,3 @@
-#define TRACE
 using System;
 using System.Drawing;
 using System.Collections;
@@ -468,10 +467,10 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
         {
             CBField.Items.Clear();
 
-            string sqk = "";
-            if (table_no != 1) sqk = " and is_keyfield = false ";
+            string sqlKey = "";
+            if (table_no != 1) sqlKey = " and is_keyfield = false ";
 
-            string sql = "select name_j from info_field where table_no = :table_no " + sqk + "order by field_no";
+            string sql = "select name_j from info_field where table_no = :table_no " + sqlKey + "order by field_no";
             NpgsqlCommand cmd = new NpgsqlCommand(sql, FormMain.GlobalCon);
             cmd.Parameters.Add(new NpgsqlParameter("table_no", DbType.Int32));
             cmd.Parameters["table_no"].Value = table_no;
@@ -579,39 +578,39 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             for (int i = 0; i < listView1.Items.Count; i++)
             {
                 //表名
-                string strTable = ClassKojinData.GetTableNameE2(listView1.Items[i].SubItems[0].Text);
+                string strTable = ClassKojinData.GetTableNameE2(listView1.Items[i].SubItems[POS_TABLE_NO].Text);
                 if (!tableArray.Contains(strTable) && strTable != "kmaster")
                 {
                     tableArray.Add(strTable);
                 }
 
                 //項目名
-                int[] noItem = ClassKojinData.GetTableFieldNoJ(listView1.Items[i].SubItems[0].Text + "." + listView1.Items[i].SubItems[1].Text);
+                int[] noItem = ClassKojinData.GetTableFieldNoJ(listView1.Items[i].SubItems[POS_TABLE_NO].Text + "." + listView1.Items[i].SubItems[POS_FIELD_NO].Text);
                 int table_no = noItem[0];
                 int field_no = noItem[1];
 
                 string strAtai = "";
                 try
                 {
-                    if (listView1.Items[i].SubItems[5].Text != "")
+                    if (listView1.Items[i].SubItems[POS_ATAI_NO].Text != "")
                     { 
-                        strAtai = listView1.Items[i].SubItems[5].Text;
+                        strAtai = listView1.Items[i].SubItems[POS_ATAI_NO].Text;
                     }
                     else
                     {
-                        strAtai = listView1.Items[i].SubItems[3].Text;
+                        strAtai = listView1.Items[i].SubItems[POS_ATAI].Text;
                     }
                 }
                 catch
                 {
-                    strAtai = listView1.Items[i].SubItems[3].Text;
+                    strAtai = listView1.Items[i].SubItems[POS_ATAI].Text;
                 }
                 strAtai = strAtai.Replace("\\", "\\\\").Replace("'", "''");
 
                 string strField = ClassKojinData.GetFieldNameE(table_no, field_no);
                 string strFieldType = ClassKojinData.GetFieldType2(table_no, field_no);
                 string strKugiriS = "";
-                string strKugiri1 = "";
+                string strKugiriE = "";
                 if (strFieldType == "boolean")
                 {
                     if (strAtai == "○")
@@ -624,80 +623,80 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
                 {
                     //date, integer, numeric, text はリテラルとして渡し、PostgreSQL側で型変換する
                     strKugiriS = "E'";
-                    strKugiri1 = "'";
+                    strKugiriE = "'";
                 }
 
                 string strKugiri = "";
                 string sg = "";
-                if (listView1.Items[i].SubItems[2].Text == "＝")
+                if (listView1.Items[i].SubItems[POS_KIGOU].Text == "＝")
                 {
                     sg = " = ";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "≠")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "≠")
                 {
                     sg = " != ";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "＜")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "＜")
                 {
                     sg = " < ";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "＞")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "＞")
                 {
                     sg = " > ";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "≦")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "≦")
                 {
                     sg = " <= ";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "≧")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "≧")
                 {
                     sg = " >= ";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "含む")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "含む")
                 {
                     sg = "::text like ";
                     strKugiri = "%";
                 }
-                else if (listView1.Items[i].SubItems[2].Text == "含まない")
+                else if (listView1.Items[i].SubItems[POS_KIGOU].Text == "含まない")
                 {
                     sg = "::text not like ";
                     strKugiri = "%";
                 }
 
                 string renketu = "";
-                if (listView1.Items[i].SubItems[4].Text == "ＡＮＤ")
+                if (listView1.Items[i].SubItems[POS_RENKETSU].Text == "ＡＮＤ")
                 {
                     renketu = " and ";
                 }
-                else if (listView1.Items[i].SubItems[4].Text == "ＯＲ")
+                else if (listView1.Items[i].SubItems[POS_RENKETSU].Text == "ＯＲ")
                 {
                     renketu = " or ";
                 }
 
-                strJyouken = strJyouken + strTable + "." + strField + sg + strKugiriS + strKugiri + strAtai + strKugiri + strKugiri1 + renketu;
+                strJyouken = strJyouken + strTable + "." + strField + sg + strKugiriS + strKugiri + strAtai + strKugiri + strKugiriE + renketu;
             }
 
-            string strKiteiKaigai = "";
+            string strJoin = "";
             for (int i = 0; i < tableArray.Count; i++)
             {
-                strKiteiKaigai = strKiteiKaigai + " left outer join " + tableArray[i].ToString() + " using (kojin_cd) ";
+                strJoin = strJoin + " left outer join " + tableArray[i].ToString() + " using (kojin_cd) ";
             }
 
             //基準日と発令日
             if (cbKouryo.Checked == true)
             {
-                strKiteiKaigai = strKiteiKaigai + ", (select kojin_cd, max(hatsureibi) as hatsureibi from khaizoku join kijyunbi on (khaizoku.hatsureibi <= kijyunbi.kijyunbi and kijyunbi.user_id = E'" + ("" + FormMain.User_id).Replace("\\", "\\\\").Replace("'", "''") + "')  group by kojin_cd) as ttt ";
+                strJoin = strJoin + ", (select kojin_cd, max(hatsureibi) as hatsureibi from khaizoku join kijyunbi on (khaizoku.hatsureibi <= kijyunbi.kijyunbi and kijyunbi.user_id = E'" + ("" + FormMain.User_id).Replace("\\", "\\\\").Replace("'", "''") + "')  group by kojin_cd) as ttt ";
                 strJyouken = "(" + strJyouken + ") and khaizoku.kojin_cd = ttt.kojin_cd and khaizoku.hatsureibi = ttt.hatsureibi ";
             }
 
             string strSQL = "";
             if (cbHanten.Checked == true)
             {
-                strSQL = "select kmaster.kojin_cd, kmaster.sei || '　' || kmaster.mei as shimei, khaizoku.haizokus from kmaster left outer join khaizoku using (kojin_cd) where kmaster.kojin_cd not in (select kmaster.kojin_cd from kmaster " + strKiteiKaigai + " where " + strJyouken + ") order by kmaster.kojin_cd, khaizoku.hatsureibi desc ";
+                strSQL = "select kmaster.kojin_cd, kmaster.sei || '　' || kmaster.mei as shimei, khaizoku.haizokus from kmaster left outer join khaizoku using (kojin_cd) where kmaster.kojin_cd not in (select kmaster.kojin_cd from kmaster " + strJoin + " where " + strJyouken + ") order by kmaster.kojin_cd, khaizoku.hatsureibi desc ";
             }
             else
             {
-                strSQL = "select kmaster.kojin_cd, kmaster.sei || '　' || kmaster.mei as shimei, khaizoku.haizokus from kmaster " + strKiteiKaigai + " where " + strJyouken + " order by kmaster.kojin_cd, khaizoku.hatsureibi desc ";
+                strSQL = "select kmaster.kojin_cd, kmaster.sei || '　' || kmaster.mei as shimei, khaizoku.haizokus from kmaster " + strJoin + " where " + strJyouken + " order by kmaster.kojin_cd, khaizoku.hatsureibi desc ";
             }
 
             return strSQL;
@@ -705,7 +704,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
 
         private bool okStart()
         {
-            if (listView1.Items[listView1.Items.Count - 1].SubItems[4].Text != "ＥＮＤ")
+            if (listView1.Items[listView1.Items.Count - 1].SubItems[POS_RENKETSU].Text != "ＥＮＤ")
             {
                 MessageBox.Show("条件式がＥＮＤで終わっていません");
                 return false;
@@ -714,7 +713,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
             {
                 for (int i = 0; i < listView1.Items.Count - 1; i++)
                 {
-                    if (listView1.Items[i].SubItems[4].Text == "ＥＮＤ")
+                    if (listView1.Items[i].SubItems[POS_RENKETSU].Text == "ＥＮＤ")
                     {
                         MessageBox.Show("条件式の途中にＥＮＤがあります");
                         return false;
@@ -771,7 +770,7 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
 
             for (int i = 0; i < listView1.Items.Count; i++)
             {
-                int[] noItem = ClassKojinData.GetTableFieldNoJ(listView1.Items[i].SubItems[0].Text + "." + listView1.Items[i].SubItems[1].Text);
+                int[] noItem = ClassKojinData.GetTableFieldNoJ(listView1.Items[i].SubItems[POS_TABLE_NO].Text + "." + listView1.Items[i].SubItems[POS_FIELD_NO].Text);
 
                 sql = "insert into kensaku_meisai (kensaku_no, eda, table_no, field_no, kensaku_kigou, atai, renketsu, atai_no)"
                     + " values (:kensaku_no, :eda, :table_no, :field_no, :kensaku_kigou, :atai, :renketsu, :atai_no)";
@@ -789,21 +788,21 @@ namespace FenroZa.com.Zebra5.Daily.Kensaku
                 cmd.Parameters["eda"].Value = i + 1;
                 cmd.Parameters["table_no"].Value = noItem[0];
                 cmd.Parameters["field_no"].Value = noItem[1];
-                cmd.Parameters["kensaku_kigou"].Value = listView1.Items[i].SubItems[2].Text;
-                cmd.Parameters["atai"].Value = listView1.Items[i].SubItems[3].Text;
-                if (listView1.Items[i].SubItems[4].Text == "ＡＮＤ")
+                cmd.Parameters["kensaku_kigou"].Value = listView1.Items[i].SubItems[POS_KIGOU].Text;
+                cmd.Parameters["atai"].Value = listView1.Items[i].SubItems[POS_ATAI].Text;
+                if (listView1.Items[i].SubItems[POS_RENKETSU].Text == "ＡＮＤ")
                 {
                     cmd.Parameters["renketsu"].Value = 1;
                 }
-                else if (listView1.Items[i].SubItems[4].Text == "ＯＲ")
+                else if (listView1.Items[i].SubItems[POS_RENKETSU].Text == "ＯＲ")
                 {
                     cmd.Parameters["renketsu"].Value = 2;
                 }
-                else if (listView1.Items[i].SubItems[4].Text == "ＥＮＤ")
+                else if (listView1.Items[i].SubItems[POS_RENKETSU].Text == "ＥＮＤ")
                 {
                     cmd.Parameters["renketsu"].Value = 3;
                 }
-                cmd.Parameters["atai_no"].Value = ClassUtils.Int32Val(listView1.Items[i].SubItems[5].Text);
+                cmd.Parameters["atai_no"].Value = ClassUtils.Int32Val(listView1.Items[i].SubItems[POS_ATAI_NO].Text);
                 cmd.ExecuteNonQuery();
             }
         }
