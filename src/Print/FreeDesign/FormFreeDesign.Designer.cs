@@ -862,7 +862,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 		{
 			this.zPBData.Draw_area = this.FDraw_area;
 			this.zPBData.Location = new System.Drawing.Point(0,0);
-			this.zPBData.Size = new Size((int)(((double)w)*0.96),(int)(((double)h)*0.96));
+			this.zPBData.Size = new Size((int)(w*0.96),(int)(h*0.96));
 			this.zPBData.Refresh();
 		}
 		private void PBImgOverView_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -1388,7 +1388,7 @@ namespace FenroZa.com.Zebra5.Print.FreeDesign {
 		private void ResetImg()
 		{
 			Graphics g = this.PBImgOverView.CreateGraphics();
-			SolidBrush mb = new SolidBrush(Color.PaleTurquoise),sb = new SolidBrush(Color.White);
+			SolidBrush sb = new SolidBrush(Color.White);
 			g.FillRectangle(sb, this.HeaderRect);
 			g.FillRectangle(sb, this.DataRect);
 			g.FillRectangle(sb, this.FooterRect);

@@ -355,7 +355,7 @@ namespace FenroZa.com.Zebra5.Print.FreePrint
 						p.Width = r.LineWidth;
 						// The name of LineType must match a DashStyle member, or Enum.Parse
 						// throws.
-						p.DashStyle = (System.Drawing.Drawing2D.DashStyle)Enum.Parse(typeof(System.Drawing.Drawing2D.DashStyle), r.LineType.ToString());
+						p.DashStyle = (System.Drawing.Drawing2D.DashStyle)Enum.Parse(typeof(System.Drawing.Drawing2D.DashStyle), r.LineType);
 
 						e.Graphics.DrawLine(p, startPos, endPos);
 					}
